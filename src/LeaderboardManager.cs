@@ -47,9 +47,9 @@ public class LeaderboardManager : MonoBehaviour{
 
     private void Start()
     {
-        // Cached rows are restored only when the game is in INIT. In other states the labels keep
+        // Cached rows are restored only when the game is in MENU. In other states the labels keep
         // whatever they held until a fresh request fills them.
-        if(GameManager.instance.gameState == GameManager.GameState.INIT)
+        if(GameManager.instance.gameState == GameManager.GameState.MENU)
         {
             LoadPlayerDataFromManager();
             LoadLeaderboardDataFromManager();
@@ -194,10 +194,10 @@ public class LeaderboardManager : MonoBehaviour{
         bool highScoreUpdated = false;
         leaderboardUpdated = false;
         float waitTime = 3f;
-        // Polls until a score arrives, but only for signed-in players while in INIT or GAMEOVER.
+        // Polls until a score arrives, but only for signed-in players while in MENU or GAMEOVER.
         // highScoreUpdated and waitTime are set inside the response callback, so each pass sends a
         // request and then waits before checking them again.
-        while ((GameManager.instance.gameState == GameManager.GameState.INIT || GameManager.instance.gameState == GameManager.GameState.GAMEOVER) 
+        while ((GameManager.instance.gameState == GameManager.GameState.MENU || GameManager.instance.gameState == GameManager.GameState.GAMEOVER) 
             && !GameSparksManager.instance.anonymous && !highScoreUpdated)
         {
             var leaderBoards = new List<string> ();

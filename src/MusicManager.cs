@@ -105,7 +105,7 @@ public class MusicManager : MonoBehaviour {
 		audioSource.Play();
 
 		// check whether it is the game menu
-		if (GameManager.instance.gameState != GameManager.GameState.menu) {
+		if (GameManager.instance.gameState != GameManager.GameState.MENU) {
 			// set the music info
 			musicInfoController.artistBackMesh.text = artist;
 			musicInfoController.artistMesh.text = artist;

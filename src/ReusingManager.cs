@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Object pool: Spawn reuses an inactive instance of a prefab or makes a new one, Despawn puts an
+/// instance back for reuse. Instances destroyed by a scene load are dropped.
+/// </summary>
+public static class ReusingManager {
+	// instances made by Spawn, by their prefab
+	private static Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
+	// every instance made by Spawn
+	private static HashSet<GameObject> spawned = new HashSet<GameObject>();
+
+	public static GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation) {
+		List<GameObject> pool;
+		if (pools.TryGetValue(prefab, out pool)) {
+			if (pool.RemoveAll(instance => instance == null) > 0) {
+				spawned.RemoveWhere(instance => instance == null);
+			}
+
+			for (int i = 0; i < pool.Count; i++) {
+				GameObject instance = pool[i];
+				if (!instance.activeSelf) {
+					// Placed before it is activated, so its OnEnable sees where it is.
+					instance.transform.position = position;
+					instance.transform.rotation = rotation;
+					instance.SetActive(true);
+					return instance;
+				}
+			}
+		}
+
+		GameObject newInstance = Object.Instantiate(prefab, position, rotation) as GameObject;
+
+		// Looked up again: the new instance's OnEnable may have spawned things of its own.
+		if (!pools.TryGetValue(prefab, out pool)) {
+			DropEmptyPools();
+			pool = new List<GameObject>();
+			pools[prefab] = pool;
+		}
+		pool.Add(newInstance);
+		spawned.Add(newInstance);
+		return newInstance;
+	}
+
+	public static void Despawn(GameObject obj) {
+		if (obj == null) {
+			return;
+		}
+
+		obj.SetActive(false);
+
+		// An object not made by Spawn is only deactivated.
+		if (spawned.Contains(obj)) {
+			// Detached, so a parent waiting for its children to leave (CubeBlockController) sees
+			// them go.
+			obj.transform.SetParent(null);
+		}
+	}
+
+	/// <summary>
+	/// Forgets destroyed instances, and the pools left empty by them (a scene load destroys every
+	/// instance, and the next scene may bring prefabs of its own).
+	/// </summary>
+	private static void DropEmptyPools() {
+		List<GameObject> emptyPools = new List<GameObject>();
+		foreach (KeyValuePair<GameObject, List<GameObject>> pool in pools) {
+			pool.Value.RemoveAll(instance => instance == null);
+			if (pool.Value.Count == 0) {
+				emptyPools.Add(pool.Key);
+			}
+		}
+		foreach (GameObject prefab in emptyPools) {
+			pools.Remove(prefab);
+		}
+		spawned.RemoveWhere(instance => instance == null);
+	}
+}

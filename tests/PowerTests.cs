@@ -1,0 +1,73 @@
+using UnityEngine;
+using Xunit;
+
+public class PowerTests : SceneTest
+{
+	static void OpenSelector()
+	{
+		Do("touch 100 200", "wait 1.5");
+		Assert.True(Game.powerSelector.activeSelf);
+	}
+
+	[Fact]
+	public void PowerOneSendsMissilesThatLockTheirOwnTargetsAndDestroyThem()
+	{
+		StartRun();
+		OpenSelector();
+		foreach (GameObject obstacle in Tagged("Obstacle")) {
+			ReusingManager.Despawn(obstacle);
+		}
+		Vector3 ship = Game.player.transform.position;
+		GameObject near = ReusingManager.Spawn(Game.asteroids[0], ship + new Vector3(5, 5, 40), Quaternion.identity);
+		GameObject far = ReusingManager.Spawn(Game.asteroids[0], ship + new Vector3(-5, 8, 70), Quaternion.identity);
+		Powers.powerCharge.SetFloat("1", 1);
+		Do("click Power1", "wait 0.1");
+		Assert.Equal(0, Powers.powerCharge.GetFloat("1"));
+		MissileController[] missiles = Object.FindObjectsOfType<MissileController>();
+		Assert.Equal(Powers.missileCount, missiles.Length);
+		Assert.True(near.GetComponent<Locked>().enabled);
+		Assert.True(far.GetComponent<Locked>().enabled);
+		Assert.NotSame(missiles[0].target, missiles[1].target);
+
+		Do("release", "wait 6");
+		Assert.False(near.activeSelf);
+		Assert.False(far.activeSelf);
+		Assert.True(Vars.GetInt("score") >= 20);
+	}
+
+	[Fact]
+	public void PowerTwoSpendsChargeInsteadOfHealthAndEnds()
+	{
+		StartRun();
+		Powers.powerCharge.SetFloat("2", 1);
+		OpenSelector();
+		Do("click Power2", "release", "wait 1");
+		Assert.True(Powers.power2Active);
+		float charge = Powers.powerCharge.GetFloat("2");
+		Assert.True(charge < 1);
+		ReusingManager.Spawn(Game.asteroids[0], Game.player.transform.position, Quaternion.identity);
+		Do("wait 0.1");
+		Assert.Equal(10, Health(Game.player));
+		Assert.True(Powers.powerCharge.GetFloat("2") < charge - 0.1f);
+		Do("wait 12");
+		Assert.False(Powers.power2Active);
+		Assert.Equal(0, Powers.powerCharge.GetFloat("2"));
+		Assert.False(Game.player.GetComponent<HealthManager>().invincible);
+	}
+
+	[Fact]
+	public void APowerWithoutAFullChargeDoesNothing()
+	{
+		StartRun();
+		Powers.powerCharge.SetFloat("1", 0.9f);
+		Powers.powerCharge.SetFloat("2", 0.9f);
+		OpenSelector();
+		Do("click Power1", "release", "wait 3");
+		OpenSelector();
+		Do("click Power2", "wait 0.1");
+		Assert.Empty(Object.FindObjectsOfType<MissileController>());
+		Assert.False(Powers.power2Active);
+		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("1"));
+		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("2"));
+	}
+}

@@ -1,0 +1,73 @@
+// Every test starts the scene the start builds, on fresh stand-ins, and drives it as the commands do.
+using System.Linq;
+using GameSparks.Core;
+using Leguar.HiddenVars;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class SceneTest
+{
+	protected SceneTest()
+	{
+		Host.Reset();
+		GSServer.Reset();
+		Social.Reset();
+		StandardPurchasingModule.Reset();
+		Advertisement.showResult = ShowResult.Finished;
+		GameScene.Launch();
+	}
+
+	protected static void Do(params string[] lines)
+	{
+		foreach (string line in lines) {
+			Commands.Run(line);
+		}
+	}
+
+	protected static GameController Game { get { return GameScene.gameController; } }
+	protected static HiddenVars Vars { get { return GameManager.instance.gameVars; } }
+	protected static Powers Powers { get { return Game.powers; } }
+
+	protected static bool Shown(string menu)
+	{
+		return GameScene.menus[menu].activeInHierarchy;
+	}
+
+	/// <summary>
+	/// Past the intro, a new game, and the time ramp and camera easing done.
+	/// </summary>
+	protected static void StartRun()
+	{
+		Do("wait 10", "click NewGame", "wait 4");
+	}
+
+	protected static float Health(GameObject target)
+	{
+		return target.GetComponent<HealthManager>().healthVars.GetFloat("health");
+	}
+
+	protected static GameObject[] Tagged(string tag)
+	{
+		return GameObject.FindGameObjectsWithTag(tag);
+	}
+
+	/// <summary>
+	/// Brings the boss within reach of the ship, where it attacks.
+	/// </summary>
+	protected static void BossClose(float distance = 120)
+	{
+		Vector3 ship = Game.player.transform.position;
+		Game.boss.transform.position = new Vector3(0, 0, ship.z + distance);
+	}
+
+	protected static void SpawnBoss(int type)
+	{
+		GameObject old = Game.boss;
+		Game.SpawnBoss(type);
+		ReusingManager.Despawn(old);
+	}
+}
