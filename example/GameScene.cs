@@ -24,6 +24,7 @@ public static class GameScene
 	public static ShopController shop;
 	public static LeaderboardManager leaderboard;
 	public static ShareManager share;
+	public static DailyPowerup daily;
 	public static Dictionary<string, GameObject> menus;
 	public static List<Button> buttons;
 	public static List<Component> labels;
@@ -374,6 +375,7 @@ public static class GameScene
 		// Active from the load on, so a bonus won at sign-in is charged before Play copies the charges.
 		GameObject daily = Make("DailyPowerup", ui.transform);
 		DailyPowerup dailyPowerup = daily.AddComponent<DailyPowerup>();
+		GameScene.daily = dailyPowerup;
 		dailyPowerup.powerup1plane = Make("Powerup1Plane", daily.transform, false);
 		dailyPowerup.powerup2plane = Make("Powerup2Plane", daily.transform, false);
 		dailyPowerup.powerup3plane = Make("Powerup3Plane", daily.transform, false);
