@@ -36,12 +36,14 @@ public class CameraTests : SceneTest
 		Assert.True(Game.powerSelector.activeSelf);
 		Assert.Equal(new Vector3(100, 200, 0), Game.powerSelector.transform.position);
 		Assert.Equal(0.5f, Game.GetComponent<AudioSource>().pitch, 2);
+		Assert.All(AudioManager.instance.GetComponents<AudioSource>(), sound => Assert.Equal(0.5f, sound.pitch, 2));
 
 		Do("release", "wait 4");
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(CameraController.digitalGlitch.enabled);
 		Assert.False(Game.powerSelector.activeSelf);
 		Assert.Equal(60, Game.playerCamera.fieldOfView, 1);
+		Assert.All(AudioManager.instance.GetComponents<AudioSource>(), sound => Assert.Equal(1, sound.pitch));
 	}
 
 	[Fact]

@@ -28,6 +28,8 @@ public class LaunchTests : SceneTest
 		Assert.False(GameSparksManager.instance.anonymous);
 		Assert.True(Game.playerCamera.GetComponent<Kino.AnalogGlitch>().scanLineJitter > 0);
 		Assert.Single(Object.FindObjectsOfType<GameManager>());
+		Do("click NewGame", "wait 1", "click Pause", "click MainMenu", "wait 0.5");
+		Assert.Equal(2, log.ToString().Split("OpenURL: market://details?id=com.example.game").Length);
 	}
 
 	[Fact]

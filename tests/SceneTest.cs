@@ -1,5 +1,6 @@
 // Every test starts the scene the start builds, on fresh stand-ins, and drives it as the commands do.
-using System.Linq;
+using System;
+using System.IO;
 using GameSparks.Core;
 using Leguar.HiddenVars;
 using UnityEngine;
@@ -9,10 +10,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class SceneTest
+public abstract class SceneTest : IDisposable
 {
+	// What the game printed; no test may end with an exception in it.
+	protected readonly StringWriter log = new StringWriter();
+
 	protected SceneTest()
 	{
+		Console.SetOut(log);
 		Host.Reset();
 		GSServer.Reset();
 		Social.Reset();
@@ -21,11 +26,27 @@ public abstract class SceneTest
 		GameScene.Launch();
 	}
 
+	public void Dispose()
+	{
+		Assert.DoesNotContain("Exception: ", log.ToString());
+	}
+
 	protected static void Do(params string[] lines)
 	{
 		foreach (string line in lines) {
 			Commands.Run(line);
 		}
+	}
+
+	/// <summary>
+	/// Runs tenths of a second until the condition holds, at most the given time.
+	/// </summary>
+	protected static bool Until(System.Func<bool> condition, float seconds)
+	{
+		for (float waited = 0; waited < seconds && !condition(); waited += 0.1f) {
+			Do("wait 0.1");
+		}
+		return condition();
 	}
 
 	protected static GameController Game { get { return GameScene.gameController; } }
@@ -62,6 +83,9 @@ public abstract class SceneTest
 	{
 		Vector3 ship = Game.player.transform.position;
 		Game.boss.transform.position = new Vector3(0, 0, ship.z + distance);
+		// Enabled again there, as if spawned there, so its path starts at that place.
+		Game.boss.SetActive(false);
+		Game.boss.SetActive(true);
 	}
 
 	protected static void SpawnBoss(int type)

@@ -1,0 +1,135 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ComponentTests : SceneTest
+{
+	[Fact]
+	public void StarsCloseToEachOtherAreJoinedByLines()
+	{
+		Do("wait 0.1");
+		ParticlePlexusStars plexus = Object.FindObjectOfType<ParticlePlexusStars>();
+		LineRenderer[] lines = plexus.GetComponentsInChildren<LineRenderer>().Where(line => line.enabled).ToArray();
+		Assert.NotEmpty(lines);
+		Assert.All(lines, line => Assert.True(Vector3.Distance(line.GetPosition(0), line.GetPosition(1)) < plexus.maxDistance));
+	}
+
+	[Fact]
+	public void AFieldFollowsTheShipKeepsItsDustNearAndSwitchesOffFarBehind()
+	{
+		StartRun();
+		FieldController field = new[] { Game.fieldOfAstreoids, Game.fieldOfCrystals, Game.fieldOfDebris }.First(f => f.activeSelf).GetComponent<FieldController>();
+		float distance = field.GetComponent<InfiniteParticleField>().distance;
+		Assert.Equal(Game.player.transform.position.z, field.transform.position.z, 1);
+		ParticleSystem dust = field.GetComponent<ParticleSystem>();
+		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[dust.particleCount];
+		dust.GetParticles(particles);
+		Assert.All(particles, p => Assert.True(Mathf.Abs(p.position.z) <= distance));
+
+		field.Deactivate();
+		Do("wait 1.1");
+		Assert.True(field.gameObject.activeSelf);
+		Game.player.transform.position += new Vector3(0, 0, distance * 10 + 50);
+		Do("wait 1.1");
+		Assert.False(field.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ParticlesSeekTheirTargetAndTheTrailKeepsTheShipsPace()
+	{
+		StartRun();
+		GameScene.daily.charging.SetActive(true);
+		ParticleSystem charging = GameScene.daily.charging.GetComponent<ParticleSystem>();
+		Do("wait 0.5");
+		ParticleSystem.Particle[] seeking = new ParticleSystem.Particle[charging.particleCount];
+		charging.GetParticles(seeking);
+		Vector3 toShip = Game.player.transform.position - charging.transform.position;
+		Assert.All(seeking, p => Assert.True(Vector3.Dot(p.velocity, toShip) > 0));
+
+		ParticleSystem trail = Game.player.GetComponent<PlayerController>().shipModel1.GetComponentInChildren<ParticleSystem>();
+		trail.Emit(1);
+		Do("wait 0.1");
+		ParticleSystem.Particle[] following = new ParticleSystem.Particle[trail.particleCount];
+		trail.GetParticles(following);
+		Assert.Equal(Game.player.GetComponent<Rigidbody>().velocity.z * 0.5f, following[0].velocity.z, 0);
+	}
+
+	[Fact]
+	public void TrailsLockedAndDestroyedByPlayerTimeOut()
+	{
+		StartRun();
+		GameObject missile = ReusingManager.Spawn(Powers.missilePrefab, Game.player.transform.position, Quaternion.identity);
+		TrailRemover trail = Object.FindObjectOfType<TrailRemover>();
+		ReusingManager.Despawn(missile);
+		Do("wait 1.8");
+		Assert.True(trail.gameObject.activeSelf);
+		Do("wait 0.4");
+		Assert.False(trail.gameObject.activeSelf);
+
+		GameObject obstacle = ReusingManager.Spawn(Game.debris[0], Game.player.transform.position + new Vector3(30, 30, 300), Quaternion.identity);
+		obstacle.GetComponent<Locked>().enabled = true;
+		obstacle.GetComponent<DestroyedByPlayer>().enabled = true;
+		Do("wait 2.8");
+		Assert.True(obstacle.GetComponent<Locked>().enabled);
+		Do("wait 0.4");
+		Assert.False(obstacle.GetComponent<Locked>().enabled);
+		Assert.False(obstacle.GetComponent<DestroyedByPlayer>().enabled);
+	}
+
+	[Fact]
+	public void TextsFadeIn()
+	{
+		Do("wait 10");
+		UnityEngine.UI.Text title = GameScene.menus["StartMenu"].GetComponent<MenuFade>().texts[0];
+		Assert.Equal(1, title.color.a);
+		Do("pref musicVolume 1", "click NewGame", "wait 0.2");
+		TextMesh artist = Game.musicManager.musicInfoController.artistMesh;
+		Assert.InRange(artist.color.a, 0.01f, 1);
+		GameScene.menus["GameOverMenu"].SetActive(true);
+		Game.highScoreLabel.SetActive(true);
+		Do("wait 1");
+		TextMesh record = Game.highScoreLabel.GetComponent<TextMesh>();
+		Assert.InRange(record.color.a, 0.3f, 0.7f);
+		Do("wait 1.5");
+		Assert.Equal(1, record.color.a);
+	}
+
+	[Fact]
+	public void AnUnknownSoundLogsAnErrorAndPlaysNothing()
+	{
+		Do("wait 1");
+		int before = log.ToString().Length;
+		AudioManager.instance.PlaySound("player_boost");
+		Assert.Contains("Error: ", log.ToString().Substring(before));
+		Assert.DoesNotContain(AudioManager.instance.GetComponents<AudioSource>(), sound => sound.isPlaying);
+	}
+
+	[Fact]
+	public void UnusedComponentsRunWhenAttached()
+	{
+		StartRun();
+		GameObject dodger = new GameObject("Dodger");
+		dodger.transform.position = new Vector3(4, 2, 0);
+		dodger.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 5);
+		EvasiveManeuver maneuver = dodger.AddComponent<EvasiveManeuver>();
+		maneuver.boundary = new Boundary { xMin = -5, xMax = 5, yMin = -100, yMax = 100 };
+		maneuver.dodge = 3;
+		maneuver.smoothing = 10;
+		maneuver.tilt = 2;
+		maneuver.maneuverTime = new Vector2(2, 2);
+		maneuver.maneuverWait = new Vector2(1, 1);
+		Do("wait 1");
+		Assert.True(dodger.GetComponent<Rigidbody>().velocity.x < 0);
+		Assert.Equal(5, dodger.GetComponent<Rigidbody>().velocity.z);
+		Assert.Equal(0, dodger.transform.position.y);
+		Assert.True(dodger.transform.position.x < 4);
+
+		Vector3 ship = Game.player.transform.position;
+		GameObject missile = new GameObject("BossMissile");
+		missile.transform.position = ship + new Vector3(6, 6, 60);
+		missile.AddComponent<Missile_boss>();
+		Do("wait 1");
+		Assert.InRange(missile.transform.position.x - Game.player.transform.position.x, 2, 5);
+		Assert.True(Vector3.Dot(missile.transform.forward, Game.player.transform.position - missile.transform.position) > 0);
+	}
+}
