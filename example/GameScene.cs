@@ -141,7 +141,7 @@ public static class GameScene
 		obstacle.transform.localScale = Vector3.one * scale;
 		obstacle.AddComponent<MeshCollider>();
 		obstacle.AddComponent<Rigidbody>();
-		Health(obstacle, 3, 4, 10);
+		Health(obstacle, 3, 8, 10);
 		Targetable(obstacle);
 		return Prefab(obstacle, obstacle);
 	}
@@ -218,9 +218,9 @@ public static class GameScene
 		missileController.turnSpeed = 200;
 		Prefab(missile, missile);
 
-		GameObject asteroid = Obstacle("Asteroid", 3);
-		GameObject crystal = Obstacle("Crystal", 2.5f);
-		GameObject debris = Obstacle("Debris", 2);
+		GameObject asteroid = Obstacle("Asteroid", 5);
+		GameObject crystal = Obstacle("Crystal", 4);
+		GameObject debris = Obstacle("Debris", 3.5f);
 
 		GameObject cubePart = Make("CubePart", null, true, "Obstacle");
 		cubePart.AddComponent<BoxCollider>();
@@ -295,7 +295,7 @@ public static class GameScene
 		Rigidbody body = player.AddComponent<Rigidbody>();
 		body.drag = 1;
 		PlayerController playerController = player.AddComponent<PlayerController>();
-		playerController.movementSpeed = 30;
+		playerController.movementSpeed = 25;
 		playerController.slideSpeed = 10;
 		GameObject[] models = new GameObject[4];
 		MeshCollider[] colliders = new MeshCollider[4];
@@ -317,7 +317,7 @@ public static class GameScene
 		playerController.collider2 = colliders[1];
 		playerController.collider3 = colliders[2];
 		playerController.collider4 = colliders[3];
-		Health(player, 10, 10, 0);
+		Health(player, 20, 10, 0);
 		Powers powers = player.AddComponent<Powers>();
 		powers.missilePrefab = missile;
 		WeaponController weapon = player.AddComponent<WeaponController>();

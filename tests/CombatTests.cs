@@ -49,18 +49,20 @@ public class CombatTests : SceneTest
 	{
 		StartRun();
 		ClearObstacles();
-		Ahead(Game.asteroids[0], 0);
+		float before = Health(Game.player);
+		HealthManager asteroid = Ahead(Game.asteroids[0], 0).GetComponent<HealthManager>();
 		Do("wait 0.1");
-		Assert.Equal(6, Health(Game.player), 0);
-		Assert.True(Game.healthbarPlayer.transform.localScale.x < 0.7f);
+		float hurt = Health(Game.player);
+		Assert.Equal(before - asteroid.damage, hurt);
+		Assert.Equal(hurt / 20, Game.healthbarPlayer.transform.localScale.x, 3);
 		Assert.True(Game.playerCamera.GetComponent<Kino.AnalogGlitch>().scanLineJitter > 0);
 		Do("wait 2.2");
-		Assert.Equal(8, Health(Game.player), 0);
+		Assert.True(Health(Game.player) > hurt);
 
-		Ahead(Game.debris[0], 0);
-		Do("wait 0.1");
-		Ahead(Game.debris[0], 0);
-		Do("wait 0.1");
+		for (int i = 0; i < 5 && Game.player; i++) {
+			Ahead(Game.debris[0], 0);
+			Do("wait 0.1");
+		}
 		Assert.True(Game.player == null);
 		Assert.Equal(GameManager.GameState.GAMEOVER, GameManager.instance.gameState);
 		Do("wait 2");

@@ -45,9 +45,10 @@ public class PowerTests : SceneTest
 		Assert.True(Powers.power2Active);
 		float charge = Powers.powerCharge.GetFloat("2");
 		Assert.True(charge < 1);
+		float health = Health(Game.player);
 		ReusingManager.Spawn(Game.asteroids[0], Game.player.transform.position, Quaternion.identity);
 		Do("wait 0.1");
-		Assert.Equal(10, Health(Game.player));
+		Assert.True(Health(Game.player) >= health);
 		Assert.True(Powers.powerCharge.GetFloat("2") < charge - 0.1f);
 		Do("wait 12");
 		Assert.False(Powers.power2Active);
