@@ -128,6 +128,13 @@ public static class Commands
 			}
 		}
 		screen.AppendLine("Menus: " + string.Join(", ", shown));
+		if (GameScene.shop.ships.activeInHierarchy) {
+			foreach (Transform ship in GameScene.shop.ships.transform) {
+				if (ship.gameObject.activeSelf) {
+					screen.AppendLine("Shop ship: " + ship.name);
+				}
+			}
+		}
 
 		shown.Clear();
 		foreach (Component label in GameScene.labels) {
@@ -166,7 +173,10 @@ public static class Commands
 		if (game.boss) {
 			HealthManager health = game.boss.GetComponent<HealthManager>();
 			boss = game.boss.name + " at " + (game.boss.transform.position.z - (game.player ? game.player.transform.position.z : 0)).ToString("0", CultureInfo.InvariantCulture)
-				+ " health " + health.healthVars.GetFloat("health").ToString("0", CultureInfo.InvariantCulture);
+				+ " health " + health.healthVars.GetFloat("health").ToString("0", CultureInfo.InvariantCulture)
+				+ (game.boss.GetComponent<BossController>().atacking ? " attacking" : "")
+				+ (game.boss.GetComponent<BossController>().atackingPhaseTwo ? " in phase two" : "")
+				+ ", enemy shots " + GameObject.FindGameObjectsWithTag("EnemyProjectile").Length;
 		}
 		screen.AppendLine(string.Format(CultureInfo.InvariantCulture,
 			"State: {0}, level {1}, lives {2}, score {3}, time scale {4:0.00}, field of view {5:0.0}, charges {6:0.00}/{7:0.00}/{8:0.00}{9}, ship {10}, boss {11}",
