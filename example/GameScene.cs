@@ -158,17 +158,25 @@ public static class GameScene
 		return boss;
 	}
 
+	/// <summary>
+	/// A particle system with particles scattered within range of its origin.
+	/// </summary>
+	static void Scatter(GameObject go, int count, float range)
+	{
+		ParticleSystem particles = go.AddComponent<ParticleSystem>();
+		particles.Emit(count);
+		ParticleSystem.Particle[] list = new ParticleSystem.Particle[count];
+		particles.GetParticles(list);
+		for (int i = 0; i < count; i++) {
+			list[i].position = new Vector3(Random.Range(-range, range), Random.Range(-range, range), Random.Range(-range, range));
+		}
+		particles.SetParticles(list, count);
+	}
+
 	static FieldController Field(string name, Transform parent, Transform playerTransform)
 	{
 		GameObject go = Make(name, parent, false);
-		ParticleSystem particles = go.AddComponent<ParticleSystem>();
-		particles.Emit(60);
-		ParticleSystem.Particle[] dust = new ParticleSystem.Particle[particles.particleCount];
-		particles.GetParticles(dust);
-		for (int i = 0; i < dust.Length; i++) {
-			dust[i].position = new Vector3(Random.Range(-100f, 100f), Random.Range(-100f, 100f), Random.Range(-100f, 100f));
-		}
-		particles.SetParticles(dust, dust.Length);
+		Scatter(go, 60, 100);
 		go.AddComponent<FixedTimeParticleSystem>();
 		go.AddComponent<InfiniteParticleField>().distance = 100;
 		go.AddComponent<FollowPlayer>().player = playerTransform.gameObject;
@@ -345,14 +353,7 @@ public static class GameScene
 		GameObject planes = Make("Planes", null, false);
 
 		GameObject stars = Make("Stars");
-		ParticleSystem starParticles = stars.AddComponent<ParticleSystem>();
-		starParticles.Emit(40);
-		ParticleSystem.Particle[] starList = new ParticleSystem.Particle[starParticles.particleCount];
-		starParticles.GetParticles(starList);
-		for (int i = 0; i < starList.Length; i++) {
-			starList[i].position = new Vector3(Random.Range(-10f, 10f), Random.Range(-10f, 10f), Random.Range(-10f, 10f));
-		}
-		starParticles.SetParticles(starList, starList.Length);
+		Scatter(stars, 40, 10);
 		ParticlePlexusStars plexus = stars.AddComponent<ParticlePlexusStars>();
 		plexus.maxDistance = 4;
 		GameObject line = Make("Line");
