@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
@@ -15,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] readonly Transform m_Transform;
         string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -23,15 +20,10 @@ namespace UnityEngine
             Attach(m_Transform);
             Engine.objects.Add(this);
         }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public string tag { get => m_Tag; set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-        public int layer { get; set; }
         public bool CompareTag(string tag) => m_Tag == tag;
 
         public bool activeSelf => m_ActiveSelf;
@@ -60,8 +52,7 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return m_Transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             Cloner.FillDefaults(c);
             Attach(c);
@@ -85,13 +76,11 @@ namespace UnityEngine
             foreach (var c in m_Components) if (c is T t) r.Add(t);
             return r.ToArray();
         }
-        public Component[] GetComponents(Type type) => m_Components.FindAll(type.IsInstanceOfType).ToArray();
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
             var r = new List<T>();
-            Collect(m_Transform, includeInactive, r, true);
+            Collect(m_Transform, false, r, true);
             return r.Count > 0 ? r[0] : default;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -111,26 +100,6 @@ namespace UnityEngine
                 if (Collect(ch, includeInactive, r, firstOnly)) return true;
             return false;
         }
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (var c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed)
-                    received |= Messages.SendMessage(mb, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
 
         /// <summary>Active scene objects (no prefabs) with the tag, in creation order.</summary>
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
@@ -138,24 +107,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag)
         {
             foreach (var g in Engine.objects) if (g.IsLive && g.m_Tag == tag) return g;
-            return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        /// <summary>An active scene object by name (or by a path "a/b" of names from a root).</summary>
-        public static GameObject Find(string name)
-        {
-            foreach (var g in Engine.objects)
-            {
-                if (!g.IsLive) continue;
-                if (g.name == name) return g;
-                if (name.Contains('/') && g.transform.m_Parent == null)
-                {
-                    string[] parts = name.TrimStart('/').Split('/', 2);
-                    if (g.name != parts[0]) continue;
-                    var t = g.transform.Find(parts[1]);
-                    if (t != null && t.gameObject.IsLive) return t.gameObject;
-                }
-            }
             return null;
         }
     }
@@ -171,16 +122,9 @@ namespace UnityEngine
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
-        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            m_GameObject.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

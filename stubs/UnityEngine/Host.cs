@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: Host (what the example drives), the engine's frame, Time, Input, PlayerPrefs, Application, Screen, SceneManager.
+// Stand-in for the Unity player loop: Host (what the example drives), the engine's frame, Time, Input, PlayerPrefs, Application, SceneManager.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -80,7 +80,7 @@ namespace UnityEngine
 
         internal class InvokeEntry
         {
-            internal MonoBehaviour owner; internal string method; internal double due; internal float repeat; internal long tick; internal bool cancelled;
+            internal MonoBehaviour owner; internal string method; internal double due; internal long tick; internal bool cancelled;
         }
 
         internal static void Register(Component c)
@@ -236,7 +236,7 @@ namespace UnityEngine
             {
                 if (e.cancelled || e.owner.m_Destroyed) { e.cancelled = true; continue; }
                 if (e.tick >= t || Time.s_time < e.due - 1e-6) continue;
-                if (e.repeat > 0) e.due += e.repeat; else e.cancelled = true;
+                e.cancelled = true;
                 Messages.Call(e.owner, e.method);
             }
             invokes.RemoveAll(e => e.cancelled);
@@ -280,7 +280,6 @@ namespace UnityEngine
             float dt = Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : 1f / 30f;
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
-            Time.s_unscaledTime += dt;
             Time.s_realtime += dt;
             double scaled = (double)dt * Time.timeScale;
             Time.s_time += scaled;
@@ -296,11 +295,9 @@ namespace UnityEngine
                 if (steps == MaxFixedSteps) { accumulator = 0; break; }
                 accumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.inFixedTimeStep = true;
                 Broadcast("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
                 Coroutine.Resume(Coroutine.Wait.Fixed);
-                Time.inFixedTimeStep = false;
             }
             if (accumulator < 0) accumulator = 0;
 
@@ -337,9 +334,9 @@ namespace UnityEngine
             building = false; dirty = false; pendingLoad = -1; activeScene = -1; accumulator = 0;
             Input.s_next.Clear(); Input.s_current.Clear(); Input.deviceOrientation = DeviceOrientation.Unknown;
             PlayerPrefs.DeleteAll();
-            Time.s_time = Time.s_unscaledTime = Time.s_realtime = Time.s_sinceLoad = 0;
+            Time.s_time = Time.s_realtime = Time.s_sinceLoad = 0;
             Time.deltaTime = Time.unscaledDeltaTime = 0; Time.frameCount = 0;
-            Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f; Time.inFixedTimeStep = false;
+            Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
             Application.targetFrameRate = -1;
             Random.InitState(Random.DefaultSeed);
         }
@@ -347,28 +344,19 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double s_time, s_unscaledTime, s_realtime, s_sinceLoad;
+        internal static double s_time, s_realtime, s_sinceLoad;
         static float s_fixed = 0.02f, s_scale = 1f;
 
-        public static float time => (float)s_time;
-        public static float unscaledTime => (float)s_unscaledTime;
         public static float realtimeSinceStartup => (float)s_realtime;
         public static float timeSinceLevelLoad => (float)s_sinceLoad;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get => s_fixed; set => s_fixed = Math.Max(0.0001f, value); }
         public static float timeScale { get => s_scale; set => s_scale = Math.Max(0f, value); }
-        public static int frameCount { get; internal set; }
-        public static bool inFixedTimeStep { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323,
-    }
+    public enum KeyCode { Escape = 27 }
 
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
@@ -380,13 +368,6 @@ namespace UnityEngine
 
         public static DeviceOrientation deviceOrientation { get; internal set; }
         public static bool GetKey(KeyCode key) => s_current.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_current.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static int touchCount => 0;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
     public static class PlayerPrefs
@@ -394,37 +375,18 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => values.TryGetValue(key, out var v) ? (v is float f ? f : v is int i ? i : defaultValue) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetString(string key, string value) => values[key] = value ?? "";
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
-
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, Android, IPhonePlayer }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>The app's bundle identifier; the host sets it as player settings would.</summary>
         public static string identifier { get; set; } = "com.DefaultCompany.Game";
-        public static string version => "1.0";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
-    }
-
-    public static class Screen
-    {
-        static bool Landscape => Input.deviceOrientation == DeviceOrientation.LandscapeLeft || Input.deviceOrientation == DeviceOrientation.LandscapeRight;
-        public static int width => Landscape ? 1920 : 1080;
-        public static int height => Landscape ? 1080 : 1920;
-        public static float dpi => 440f;
     }
 }
 
@@ -434,9 +396,6 @@ namespace UnityEngine.SceneManagement
     {
         internal int index;
         public int buildIndex => index;
-        public string name => "Scene" + index;
-        public bool isLoaded => index >= 0;
-        public bool IsValid() => index >= 0;
     }
 
     public static class SceneManager
@@ -444,6 +403,5 @@ namespace UnityEngine.SceneManagement
         /// <summary>Loads at the end of the frame: the scene objects but DontDestroyOnLoad ones go, the builder runs anew.</summary>
         public static void LoadScene(int sceneBuildIndex) => Engine.pendingLoad = sceneBuildIndex;
         public static Scene GetActiveScene() => new Scene { index = Engine.activeScene };
-        public static int sceneCountInBuildSettings => Engine.scenes.Count;
     }
 }

@@ -14,8 +14,7 @@ namespace UnityEngine
         internal override void EngineDisable() => Messages.Call(this, "OnDisable");
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
             var m = Messages.Find(GetType(), methodName);
             if (m.method == null || !typeof(IEnumerator).IsAssignableFrom(m.method.ReturnType) || m.parameters > 1)
@@ -24,7 +23,7 @@ namespace UnityEngine
                 return null;
             }
             if (!Coroutine.CanStart(this)) return null;
-            var e = (IEnumerator)m.method.Invoke(this, m.parameters == 1 ? new[] { value } : null);
+            var e = (IEnumerator)m.method.Invoke(this, m.parameters == 1 ? new object[] { null } : null);
             return Coroutine.Start(this, e, methodName);
         }
 
@@ -32,33 +31,21 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines) if (c.owner == this && c.method == methodName) c.done = true;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Engine.coroutines) if (c.owner == this && c.root == routine) c.done = true;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true;
         }
 
         /// <summary>Calls the method after time seconds of scaled time, even if disabled or inactive meanwhile.</summary>
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
+        public void Invoke(string methodName, float time)
         {
             if (Messages.Find(GetType(), methodName).method == null)
             {
                 Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, due = Time.s_time + time, repeat = repeatRate, tick = Engine.tick });
+            Engine.invokes.Add(new Engine.InvokeEntry { owner = this, method = methodName, due = Time.s_time + time, tick = Engine.tick });
         }
-        public void CancelInvoke() { foreach (var e in Engine.invokes) if (e.owner == this) e.cancelled = true; }
-        public void CancelInvoke(string methodName) { foreach (var e in Engine.invokes) if (e.owner == this && e.method == methodName) e.cancelled = true; }
-        public bool IsInvoking() => Engine.invokes.Exists(e => e.owner == this && !e.cancelled);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(e => e.owner == this && e.method == methodName && !e.cancelled);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -69,15 +56,13 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Frame, Scaled, Realtime, Fixed, EndOfFrame, Routine }
+        internal enum Wait { Frame, Scaled, Realtime, Fixed, EndOfFrame }
 
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Wait wait;
         internal double until;
-        internal Coroutine waitFor;
         internal long tick;
         internal int frame;
         internal bool done;
@@ -95,7 +80,7 @@ namespace UnityEngine
         {
             if (routine == null) { Debug.LogError("StartCoroutine: the routine is null"); return null; }
             if (!CanStart(b)) return null;
-            var c = new Coroutine { owner = b, root = routine, method = method };
+            var c = new Coroutine { owner = b, method = method };
             c.stack.Push(routine);
             Engine.coroutines.Add(c);
             c.Step();
@@ -126,8 +111,6 @@ namespace UnityEngine
                     case WaitForSecondsRealtime w: wait = Wait.Realtime; until = Time.s_realtime + w.waitTime; return;
                     case WaitForFixedUpdate _: wait = Wait.Fixed; return;
                     case WaitForEndOfFrame _: wait = Wait.EndOfFrame; return;
-                    case Coroutine co: wait = Wait.Routine; waitFor = co; return;
-                    case IEnumerator nested: stack.Push(nested); continue;
                     default: wait = Wait.Frame; return;
                 }
             }
@@ -140,7 +123,6 @@ namespace UnityEngine
             {
                 case Wait.Fixed: return pass == Wait.Fixed;
                 case Wait.EndOfFrame: return pass == Wait.EndOfFrame;
-                case Wait.Routine: return pass == Wait.Frame && waitFor.done;
                 case Wait.Scaled: return pass == Wait.Frame && frame < Time.frameCount && Time.s_time >= until - eps;
                 case Wait.Realtime: return pass == Wait.Frame && frame < Time.frameCount && Time.s_realtime >= until - eps;
                 default: return pass == Wait.Frame && frame < Time.frameCount;
@@ -176,8 +158,6 @@ namespace UnityEngine
             return r;
         }
 
-        internal static bool Has(MonoBehaviour b, string name) => Find(b.GetType(), name).method != null;
-
         /// <summary>Calls the message if the script has it; an exception is logged and the caller goes on.</summary>
         internal static bool Call(MonoBehaviour b, string name) => Call(b, name, NoArg);
         internal static bool Call(MonoBehaviour b, string name, object arg)
@@ -186,13 +166,10 @@ namespace UnityEngine
             if (m == null || (n == 1 && arg == NoArg)) return false;
             try
             {
-                object r = m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, n == 1 ? new[] { arg } : null, null);
-                if (r is IEnumerator e && name == "Start") b.StartCoroutine(e);
+                m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, n == 1 ? new[] { arg } : null, null);
             }
             catch (Exception e) { Debug.LogException(e); }
             return true;
         }
-
-        internal static bool SendMessage(MonoBehaviour b, string name, object value) => Call(b, name, value);
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static int NewId() => ++s_nextId;
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-        public int GetInstanceID() => m_Id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
@@ -34,13 +33,11 @@ namespace UnityEngine
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && m_Destroyed);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (IsNull(obj)) return;
-            Engine.pendingDestroys.Add((obj, Time.s_time + Math.Max(0f, t)));
+            Engine.pendingDestroys.Add((obj, Time.s_time));
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj, true); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -52,37 +49,28 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Cloner.Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
             (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
 
         /// <summary>First component of type T on an active scene object (creation order).</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var o in Find(typeof(T), false)) return (T)o;
+            foreach (var o in Find(typeof(T))) return (T)o;
             return null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T), false).ConvertAll(o => (T)o).ToArray();
+        public static T[] FindObjectsOfType<T>() where T : Object => Find(typeof(T)).ConvertAll(o => (T)o).ToArray();
 
-        internal static List<Object> Find(Type type, bool all)
+        internal static List<Object> Find(Type type)
         {
             var result = new List<Object>();
             foreach (var go in Engine.objects.ToArray())
             {
-                if (go.m_Destroyed || (!all && !go.IsLive)) continue;
+                if (go.m_Destroyed || !go.IsLive) continue;
                 if (type.IsInstanceOfType(go)) result.Add(go);
                 foreach (var c in go.m_Components) if (type.IsInstanceOfType(c)) result.Add(c);
             }
             return result;
         }
-    }
-
-    public static class Resources
-    {
-        /// <summary>Every object of the type, inactive ones and prefabs included.</summary>
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.Find(typeof(T), true).ConvertAll(o => (T)o).ToArray();
     }
 
     /// <summary>Makes the copy of an object tree that Instantiate returns.</summary>
@@ -129,7 +117,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
             var dst = new GameObject(src.name);
-            dst.m_ActiveSelf = src.m_ActiveSelf; dst.tag = src.tag; dst.layer = src.layer;
+            dst.m_ActiveSelf = src.m_ActiveSelf; dst.tag = src.tag;
             map[src] = dst; map[src.transform] = dst.transform;
             Transform s = src.transform, d = dst.transform;
             d.m_LocalPosition = s.m_LocalPosition; d.m_LocalRotation = s.m_LocalRotation; d.m_LocalScale = s.m_LocalScale;
@@ -232,35 +220,16 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }

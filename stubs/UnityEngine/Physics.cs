@@ -4,15 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
-        public float mass = 1f;
         public float drag;
-        public float angularDrag;
-        public bool isKinematic;
-        public bool useGravity;
         public Vector3 velocity;
         /// <summary>Radians per second, world space.</summary>
         public Vector3 angularVelocity;
@@ -20,26 +14,12 @@ namespace UnityEngine
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 p) => position = p;
-        public void MoveRotation(Quaternion r) => rotation = r;
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: m_Force += force; break;
-                case ForceMode.Acceleration: m_Force += force * mass; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-            }
-        }
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
+        public void AddForce(Vector3 force) => m_Force += force;
 
         internal void Step(float dt)
         {
-            if (isKinematic) { m_Force = Vector3.zero; return; }
-            velocity += m_Force / (mass > 0 ? mass : 1f) * dt;
+            velocity += m_Force * dt;
             m_Force = Vector3.zero;
             velocity *= Math.Max(0f, 1f - drag * dt);
             Transform t = transform;
@@ -52,7 +32,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         bool m_Enabled = true;
-        public bool isTrigger;
         /// <summary>Bumped whenever the collider leaves the simulation (disabled, deactivated, destroyed): its contacts are dropped.</summary>
         [NonSerialized] internal int m_Gen;
 
@@ -87,23 +66,10 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
-        internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => size;
     }
 
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
-
-    public class SphereCollider : Collider
-    {
-        public float radius = 0.5f;
-        public Vector3 center;
-        internal override Vector3 LocalCenter => center;
-        internal override Vector3 LocalSize => Vector3.one * (radius * 2f);
-    }
+    public class MeshCollider : Collider { }
 
     public static class Physics
     {
