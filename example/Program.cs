@@ -183,7 +183,9 @@ public static class Commands
 			manager.gameState, manager.gameVars.GetInt("level"), manager.gameVars.GetInt("lives"), manager.gameVars.GetInt("score"),
 			Time.timeScale, GameScene.playerCamera.fieldOfView,
 			powers.powerCharge.GetFloat("1"), powers.powerCharge.GetFloat("2"), powers.powerCharge.GetFloat("3"),
-			powers.power2Active ? ", power 2 active" : "", manager.gameVars.GetInt("currentShip"), boss));
+			powers.power2Active ? ", power 2 active" : "",
+			manager.gameVars.GetInt("currentShip") + (game.player ? " at x " + game.player.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture)
+				+ " y " + game.player.transform.position.y.ToString("0.0", CultureInfo.InvariantCulture) : ""), boss));
 		return screen.ToString();
 	}
 
