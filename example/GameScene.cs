@@ -56,10 +56,10 @@ public static class GameScene
 		return go;
 	}
 
-	static T Prefab<T>(GameObject go, T value)
+	static GameObject Prefab(GameObject go)
 	{
 		Host.MarkPrefab(go);
-		return value;
+		return go;
 	}
 
 	static Text MakeText(string name, Transform parent, string text = "")
@@ -132,7 +132,7 @@ public static class GameScene
 		GameObject trail = Make(name);
 		trail.AddComponent<ParticleSystem>();
 		trail.AddComponent<TrailRemover>();
-		return Prefab(trail, trail);
+		return Prefab(trail);
 	}
 
 	static GameObject Obstacle(string name, float scale)
@@ -143,7 +143,7 @@ public static class GameScene
 		obstacle.AddComponent<Rigidbody>();
 		Health(obstacle, 3, 8, 10);
 		Targetable(obstacle);
-		return Prefab(obstacle, obstacle);
+		return Prefab(obstacle);
 	}
 
 	static GameObject Boss(string name, float healthMax, out BossController controller)
@@ -205,7 +205,7 @@ public static class GameScene
 			audioManager.clips[i] = new AudioClip(Sounds[i], 3);
 		}
 		managerPrefab.AddComponent<GameSparksManager>();
-		Host.MarkPrefab(managerPrefab);
+		Prefab(managerPrefab);
 		Make("Loader").AddComponent<Loader>().gameManager = managerPrefab;
 
 		// Prefabs of the run.
@@ -216,7 +216,7 @@ public static class GameScene
 		shot.AddComponent<Move>().movementSpeed = 150;
 		shot.AddComponent<DestroyByTime>().lifeTime = 2;
 		Health(shot, 1, 1, 0);
-		Prefab(shot, shot);
+		Prefab(shot);
 
 		GameObject missile = Make("Missile", null, true, "PlayerProjectile");
 		missile.AddComponent<BoxCollider>();
@@ -224,7 +224,7 @@ public static class GameScene
 		MissileController missileController = missile.AddComponent<MissileController>();
 		missileController.trailPrefab = Trail("MissileTrail");
 		missileController.turnSpeed = 200;
-		Prefab(missile, missile);
+		Prefab(missile);
 
 		GameObject asteroid = Obstacle("Asteroid", 5);
 		GameObject crystal = Obstacle("Crystal", 4);
@@ -234,29 +234,29 @@ public static class GameScene
 		cubePart.AddComponent<BoxCollider>();
 		Health(cubePart, 5, 4, 5);
 		Targetable(cubePart);
-		Prefab(cubePart, cubePart);
+		Prefab(cubePart);
 		GameObject cubeBlock = Make("CubeBlock");
 		cubeBlock.AddComponent<Rigidbody>();
 		cubeBlock.AddComponent<CubeBlockController>().cubePartPrefab = cubePart;
-		Prefab(cubeBlock, cubeBlock);
+		Prefab(cubeBlock);
 
 		GameObject bossMissile = Make("BossMissile", null, true, "EnemyProjectile");
 		bossMissile.AddComponent<BoxCollider>();
 		Health(bossMissile, 1, 3, 0);
 		bossMissile.AddComponent<Missile_boss>();
-		Prefab(bossMissile, bossMissile);
+		Prefab(bossMissile);
 
 		GameObject sphereRay = Make("SphereRay", null, true, "EnemyProjectile");
 		sphereRay.AddComponent<BoxCollider>().size = new Vector3(1, 1, 60);
 		Health(sphereRay, 1, 2, 0).invincible = true;
-		Prefab(sphereRay, sphereRay);
+		Prefab(sphereRay);
 
 		GameObject mine = Make("Mine", null, true, "EnemyProjectile");
 		mine.AddComponent<BoxCollider>();
 		mine.AddComponent<Rigidbody>().drag = 1;
 		Health(mine, 2, 3, 5);
 		mine.AddComponent<MineController>().trailPrefab = Trail("MineTrail");
-		Prefab(mine, mine);
+		Prefab(mine);
 
 		BossController controller;
 		GameObject bossCube = Boss("BossCube", 100, out controller);
@@ -271,7 +271,7 @@ public static class GameScene
 		controller.onAtack.AddListener(cube.StartAtack);
 		controller.onNextPhase.AddListener(cube.SuperAtack);
 		controller.onStopAtack.AddListener(cube.StopAtack);
-		Prefab(bossCube, bossCube);
+		Prefab(bossCube);
 
 		GameObject bossSphere = Boss("BossSphere", 100, out controller);
 		BossSphere sphere = bossSphere.AddComponent<BossSphere>();
@@ -284,7 +284,7 @@ public static class GameScene
 		controller.onAtack.AddListener(sphere.StartAtack);
 		controller.onNextPhase.AddListener(sphere.SuperAtack);
 		controller.onStopAtack.AddListener(sphere.StopAtack);
-		Prefab(bossSphere, bossSphere);
+		Prefab(bossSphere);
 
 		GameObject bossPyramid = Boss("BossPyramid", 100, out controller);
 		BossPyramid pyramid = bossPyramid.AddComponent<BossPyramid>();
@@ -296,7 +296,7 @@ public static class GameScene
 		controller.onAtack.AddListener(pyramid.StartAtack);
 		controller.onNextPhase.AddListener(pyramid.SuperAtack);
 		controller.onStopAtack.AddListener(pyramid.StopAtack);
-		Prefab(bossPyramid, bossPyramid);
+		Prefab(bossPyramid);
 
 		// The ship with its four models and the camera behind it.
 		player = Make("Player", null, true, "Player");
@@ -357,7 +357,8 @@ public static class GameScene
 		ParticlePlexusStars plexus = stars.AddComponent<ParticlePlexusStars>();
 		plexus.maxDistance = 4;
 		GameObject line = Make("Line");
-		plexus.lineRendererTemplate = Prefab(line, line.AddComponent<LineRenderer>());
+		plexus.lineRendererTemplate = line.AddComponent<LineRenderer>();
+		Prefab(line);
 
 		GameObject boundary = Make("Boundary");
 		boundary.transform.position = new Vector3(0, 0, 250);
