@@ -72,12 +72,6 @@ public class HealthManager : MonoBehaviour {
 			return;
 		}
 
-		// Only the HealthManager that owns the hit collider acts, not a parent that got the
-		// message as the Rigidbody's object of a child with a HealthManager of its own.
-		if (!OwnsACollider()) {
-			return;
-		}
-
 		// hit from the player's side
 		DestroyedByPlayer destroyedByPlayer = GetComponent<DestroyedByPlayer>();
 		if (destroyedByPlayer) {
@@ -125,18 +119,6 @@ public class HealthManager : MonoBehaviour {
 		} else {
 			ReusingManager.Despawn(gameObject);
 		}
-	}
-
-	/// <summary>
-	/// True when an enabled collider of this object or its children belongs to this HealthManager.
-	/// </summary>
-	bool OwnsACollider() {
-		foreach (Collider collider in GetComponentsInChildren<Collider>()) {
-			if (collider.enabled && FindHealthManager(collider.transform) == this) {
-				return true;
-			}
-		}
-		return false;
 	}
 
 	/// <summary>
