@@ -146,7 +146,10 @@ public static class GameScene
 		return Prefab(obstacle);
 	}
 
-	static GameObject Boss(string name, float healthMax, out BossController controller)
+	/// <summary>
+	/// A boss of shape T, whose attacks the controller's events call.
+	/// </summary>
+	static T Boss<T>(string name, float healthMax, out BossController controller) where T : MonoBehaviour
 	{
 		GameObject boss = Make(name, null, true, "Boss");
 		boss.AddComponent<BoxCollider>().size = Vector3.one * 10;
@@ -155,13 +158,20 @@ public static class GameScene
 		Targetable(boss);
 		controller = boss.AddComponent<BossController>();
 		controller.mainRender = Make("Render", boss.transform);
-		return boss;
+		T shape = boss.AddComponent<T>();
+		UnityEvent[] events = { controller.onAtack, controller.onNextPhase, controller.onStopAtack };
+		string[] attacks = { "StartAtack", "SuperAtack", "StopAtack" };
+		for (int i = 0; i < events.Length; i++) {
+			events[i].AddListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), shape, attacks[i]));
+		}
+		return shape;
 	}
 
 	/// <summary>
-	/// A particle system with particles scattered within range of its origin.
+	/// A particle system with particles scattered within range of its origin, drifting at up to
+	/// the given speed.
 	/// </summary>
-	static void Scatter(GameObject go, int count, float range)
+	static ParticleSystem Scatter(GameObject go, int count, float range, float drift = 0)
 	{
 		ParticleSystem particles = go.AddComponent<ParticleSystem>();
 		particles.Emit(count);
@@ -169,14 +179,19 @@ public static class GameScene
 		particles.GetParticles(list);
 		for (int i = 0; i < count; i++) {
 			list[i].position = new Vector3(Random.Range(-range, range), Random.Range(-range, range), Random.Range(-range, range));
+			list[i].velocity = Random.insideUnitSphere * drift;
 		}
 		particles.SetParticles(list, count);
+		return particles;
 	}
 
 	static FieldController Field(string name, Transform parent, Transform playerTransform)
 	{
 		GameObject go = Make(name, parent, false);
-		Scatter(go, 60, 100);
+		// The ship flies through it; only FixedTimeParticleSystem moves it.
+		ParticleSystem.MainModule main = Scatter(go, 60, 100, 2).main;
+		main.simulationSpace = ParticleSystemSimulationSpace.World;
+		main.playOnAwake = false;
 		go.AddComponent<FixedTimeParticleSystem>();
 		go.AddComponent<InfiniteParticleField>().distance = 100;
 		go.AddComponent<FollowPlayer>().player = playerTransform.gameObject;
@@ -240,14 +255,9 @@ public static class GameScene
 		cubeBlock.AddComponent<CubeBlockController>().cubePartPrefab = cubePart;
 		Prefab(cubeBlock);
 
-		GameObject bossMissile = Make("BossMissile", null, true, "EnemyProjectile");
-		bossMissile.AddComponent<BoxCollider>();
-		Health(bossMissile, 1, 3, 0);
-		bossMissile.AddComponent<Missile_boss>();
-		Prefab(bossMissile);
-
 		GameObject sphereRay = Make("SphereRay", null, true, "EnemyProjectile");
-		sphereRay.AddComponent<BoxCollider>().size = new Vector3(1, 1, 60);
+		// A beam along local y: at the laser's 0.5 scale it reaches 125 from the boss.
+		sphereRay.AddComponent<BoxCollider>().size = new Vector3(1, 500, 1);
 		Health(sphereRay, 1, 2, 0).invincible = true;
 		Prefab(sphereRay);
 
@@ -259,44 +269,32 @@ public static class GameScene
 		Prefab(mine);
 
 		BossController controller;
-		GameObject bossCube = Boss("BossCube", 100, out controller);
-		BossCube cube = bossCube.AddComponent<BossCube>();
+		BossCube cube = Boss<BossCube>("BossCube", 100, out controller);
 		cube.blockPrefab = cubeBlock;
-		cube.missilePrefab = bossMissile;
 		cube.cube1 = Make("Cube1", controller.mainRender.transform);
 		cube.cube2 = Make("Cube2", controller.mainRender.transform);
 		cube.cube3 = Make("Cube3", controller.mainRender.transform);
 		cube.cube4 = Make("Cube4", controller.mainRender.transform);
 		cube.cubes = new List<Transform>();
-		controller.onAtack.AddListener(cube.StartAtack);
-		controller.onNextPhase.AddListener(cube.SuperAtack);
-		controller.onStopAtack.AddListener(cube.StopAtack);
-		Prefab(bossCube);
+		GameObject bossCube = Prefab(cube.gameObject);
 
-		GameObject bossSphere = Boss("BossSphere", 100, out controller);
-		BossSphere sphere = bossSphere.AddComponent<BossSphere>();
+		BossSphere sphere = Boss<BossSphere>("BossSphere", 100, out controller);
+		GameObject bossSphere = sphere.gameObject;
 		sphere.rayPrefab = sphereRay;
 		sphere.tumble = 2;
 		sphere.lightPoint = Make("Light", bossSphere.transform).AddComponent<Light>();
 		sphere.mesh1 = Make("Mesh1", controller.mainRender.transform).AddComponent<MeshRenderer>();
 		sphere.mesh2 = Make("Mesh2", controller.mainRender.transform).AddComponent<MeshRenderer>();
 		sphere.laserCharging = Make("LaserCharging", bossSphere.transform).AddComponent<ParticleSystem>();
-		controller.onAtack.AddListener(sphere.StartAtack);
-		controller.onNextPhase.AddListener(sphere.SuperAtack);
-		controller.onStopAtack.AddListener(sphere.StopAtack);
 		Prefab(bossSphere);
 
-		GameObject bossPyramid = Boss("BossPyramid", 100, out controller);
-		BossPyramid pyramid = bossPyramid.AddComponent<BossPyramid>();
+		BossPyramid pyramid = Boss<BossPyramid>("BossPyramid", 100, out controller);
 		pyramid.minePrefab = mine;
 		pyramid.top1 = Make("Top1", controller.mainRender.transform).transform;
 		pyramid.bottom1 = Make("Bottom1", controller.mainRender.transform).transform;
 		pyramid.top2 = Make("Top2", controller.mainRender.transform).transform;
 		pyramid.bottom2 = Make("Bottom2", controller.mainRender.transform).transform;
-		controller.onAtack.AddListener(pyramid.StartAtack);
-		controller.onNextPhase.AddListener(pyramid.SuperAtack);
-		controller.onStopAtack.AddListener(pyramid.StopAtack);
-		Prefab(bossPyramid);
+		GameObject bossPyramid = Prefab(pyramid.gameObject);
 
 		// The ship with its four models and the camera behind it.
 		player = Make("Player", null, true, "Player");
@@ -305,26 +303,17 @@ public static class GameScene
 		PlayerController playerController = player.AddComponent<PlayerController>();
 		playerController.movementSpeed = 25;
 		playerController.slideSpeed = 10;
-		GameObject[] models = new GameObject[4];
-		MeshCollider[] colliders = new MeshCollider[4];
-		for (int i = 0; i < 4; i++) {
-			models[i] = Make("Ship" + (i + 1), player.transform, i == 0);
-			models[i].transform.localScale = new Vector3(2, 1, 2);
-			colliders[i] = models[i].AddComponent<MeshCollider>();
-			GameObject trail = Make("Trail", models[i].transform);
+		for (int i = 1; i <= 4; i++) {
+			GameObject model = Make("Ship" + i, player.transform, i == 1);
+			model.transform.localScale = new Vector3(2, 1, 2);
+			typeof(PlayerController).GetField("shipModel" + i).SetValue(playerController, model);
+			typeof(PlayerController).GetField("collider" + i).SetValue(playerController, model.AddComponent<MeshCollider>());
+			GameObject trail = Make("Trail", model.transform);
 			trail.AddComponent<ParticleSystem>();
 			ParticlesFollow follow = trail.AddComponent<ParticlesFollow>();
 			follow.followRigidbody = body;
 			follow.followRate = 0.5f;
 		}
-		playerController.shipModel1 = models[0];
-		playerController.shipModel2 = models[1];
-		playerController.shipModel3 = models[2];
-		playerController.shipModel4 = models[3];
-		playerController.collider1 = colliders[0];
-		playerController.collider2 = colliders[1];
-		playerController.collider3 = colliders[2];
-		playerController.collider4 = colliders[3];
 		Health(player, 20, 10, 0);
 		Powers powers = player.AddComponent<Powers>();
 		powers.missilePrefab = missile;

@@ -13,23 +13,11 @@ public class AudioManager : MonoBehaviour {
 	private Dictionary<string, AudioSource> sources = new Dictionary<string, AudioSource>();
 
 	void Awake() {
-		// A duplicate from a later scene load is destroyed with its GameManager; it builds nothing.
-		if (instance == null) {
-			instance = this;
-		} else if (instance != this) {
-			return;
-		}
-
-		sources.Clear();
-		if (clips != null) {
-			foreach (AudioClip clip in clips) {
-				if (clip == null || sources.ContainsKey(clip.name)) {
-					continue;
-				}
-				AudioSource source = gameObject.AddComponent<AudioSource>();
-				source.clip = clip;
-				sources.Add(clip.name, source);
-			}
+		instance = this;
+		foreach (AudioClip clip in clips) {
+			AudioSource source = gameObject.AddComponent<AudioSource>();
+			source.clip = clip;
+			sources.Add(clip.name, source);
 		}
 	}
 

@@ -43,13 +43,6 @@ public class CameraController : MonoBehaviour {
 		vignette = GetComponent<VignetteAndChromaticAberration>();
 	}
 
-	void OnDisable() {
-		// Coroutines stop with the object, so nothing is easing or fading any more.
-		easing = false;
-		easingRunning = false;
-		glitchFading = false;
-	}
-
 	/// <summary>
 	/// Sets the normal field of view only; the callers set the camera's field of view from it.
 	/// </summary>
@@ -119,10 +112,6 @@ public class CameraController : MonoBehaviour {
 	/// glitch during a fade takes over the running fade.
 	/// </summary>
 	void StartOutAnalogGlitch(float strength, float length) {
-		if (!analogGlitch) {
-			return;
-		}
-
 		glitchStrength = strength;
 		glitchFadeSpeed = strength / length;
 		analogGlitch.enabled = true;
@@ -156,32 +145,20 @@ public class CameraController : MonoBehaviour {
 	/// Notes which image effects are on and turns them all on (for a screenshot).
 	/// </summary>
 	public void EnableAllEffects() {
-		if (vignette) {
-			vignetteWasEnabled = vignette.enabled;
-			vignette.enabled = true;
-		}
-		if (digitalGlitch) {
-			digitalGlitchWasEnabled = digitalGlitch.enabled;
-			digitalGlitch.enabled = true;
-		}
-		if (analogGlitch) {
-			analogGlitchWasEnabled = analogGlitch.enabled;
-			analogGlitch.enabled = true;
-		}
+		vignetteWasEnabled = vignette.enabled;
+		vignette.enabled = true;
+		digitalGlitchWasEnabled = digitalGlitch.enabled;
+		digitalGlitch.enabled = true;
+		analogGlitchWasEnabled = analogGlitch.enabled;
+		analogGlitch.enabled = true;
 	}
 
 	/// <summary>
 	/// Puts each image effect back as EnableAllEffects found it.
 	/// </summary>
 	public void RestoreAllEffects() {
-		if (vignette) {
-			vignette.enabled = vignetteWasEnabled;
-		}
-		if (digitalGlitch) {
-			digitalGlitch.enabled = digitalGlitchWasEnabled;
-		}
-		if (analogGlitch) {
-			analogGlitch.enabled = analogGlitchWasEnabled;
-		}
+		vignette.enabled = vignetteWasEnabled;
+		digitalGlitch.enabled = digitalGlitchWasEnabled;
+		analogGlitch.enabled = analogGlitchWasEnabled;
 	}
 }

@@ -104,9 +104,6 @@ public class PurchasesManager : MonoBehaviour, IStoreListener
 			GameManager.instance.purchases.SetBool("UFO", true);
 		} else if (productID == ShopController.kProductIDShipSkinXWing) {
 			GameManager.instance.purchases.SetBool("XWing", true);
-		} else {
-			Debug.Log("Unknown product purchased: " + productID);
-			return PurchaseProcessingResult.Complete;
 		}
 
 		// The server keeps the good for the signed-in player; an anonymous player's purchase stays

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Object pool: Spawn reuses an inactive instance of a prefab or makes a new one, Despawn puts an
-/// instance back for reuse. Instances destroyed by a scene load are dropped.
+/// instance back for reuse. A scene load brings new prefabs, so new pools.
 /// </summary>
 public static class ReusingManager {
 	// instances made by Spawn, by their prefab
@@ -14,10 +14,6 @@ public static class ReusingManager {
 	public static GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation) {
 		List<GameObject> pool;
 		if (pools.TryGetValue(prefab, out pool)) {
-			if (pool.RemoveAll(instance => instance == null) > 0) {
-				spawned.RemoveWhere(instance => instance == null);
-			}
-
 			for (int i = 0; i < pool.Count; i++) {
 				GameObject instance = pool[i];
 				if (!instance.activeSelf) {
@@ -34,7 +30,6 @@ public static class ReusingManager {
 
 		// Looked up again: the new instance's OnEnable may have spawned things of its own.
 		if (!pools.TryGetValue(prefab, out pool)) {
-			DropEmptyPools();
 			pool = new List<GameObject>();
 			pools[prefab] = pool;
 		}
@@ -56,23 +51,5 @@ public static class ReusingManager {
 			// them go.
 			obj.transform.SetParent(null);
 		}
-	}
-
-	/// <summary>
-	/// Forgets destroyed instances, and the pools left empty by them (a scene load destroys every
-	/// instance, and the next scene may bring prefabs of its own).
-	/// </summary>
-	private static void DropEmptyPools() {
-		List<GameObject> emptyPools = new List<GameObject>();
-		foreach (KeyValuePair<GameObject, List<GameObject>> pool in pools) {
-			pool.Value.RemoveAll(instance => instance == null);
-			if (pool.Value.Count == 0) {
-				emptyPools.Add(pool.Key);
-			}
-		}
-		foreach (GameObject prefab in emptyPools) {
-			pools.Remove(prefab);
-		}
-		spawned.RemoveWhere(instance => instance == null);
 	}
 }

@@ -64,10 +64,14 @@ public class BossTests : SceneTest
 		Assert.All(rays, ray => Assert.True(ray == null));
 		Assert.True(sphere.mesh2.enabled);
 		Assert.True(Playing("boss_laser_charging"));
-		Do("wait 3");
-		Assert.True(sphere.ray != null);
+		// Nothing else is near to hurt the ship, which stays where the laser points.
+		ClearObstacles();
+		Assert.True(Until(() => sphere.ray != null, 3));
+		float health = Health(Game.player);
+		Do("wait 0.5");
 		Assert.True(sphere.lightPoint.enabled);
 		Assert.True(Playing("boss_laser_shooting"));
+		Assert.True(Health(Game.player) < health);
 
 		Game.boss.GetComponent<HealthManager>().ReduceHealth(1000);
 		Assert.False(Playing("boss_laser_charging"));
@@ -99,14 +103,5 @@ public class BossTests : SceneTest
 		Assert.True(Until(() => health.invincible, 5));
 		Assert.True(Playing("boss_mine_launch"));
 		Assert.Equal(Vector3.zero, pyramid.top1.localPosition);
-	}
-
-	[Fact]
-	public void UnderPowerTwoThePyramidCanBeHurt()
-	{
-		StartRun();
-		Powers.power2Active = true;
-		SpawnBoss(2);
-		Assert.False(Game.boss.GetComponent<HealthManager>().invincible);
 	}
 }

@@ -1,3 +1,4 @@
+using EasyMobile;
 using Kino;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
@@ -17,11 +18,12 @@ public class CameraTests : SceneTest
 		Assert.False(CameraController.easing);
 		Assert.Equal(60, Game.playerCamera.fieldOfView, 1);
 
-		Do("click NewGame", "wait 0.3", "click Pause");
+		Do("click Pause", "click MainMenu", "wait 1", "click NewGame", "wait 0.3");
+		Assert.True(CameraController.easing);
+		Do("click Pause");
 		Assert.False(CameraController.easing);
-		float frozen = Game.playerCamera.fieldOfView;
 		Do("wait 1");
-		Assert.Equal(frozen, Game.playerCamera.fieldOfView, 1);
+		Assert.Equal(60, Game.playerCamera.fieldOfView, 0);
 	}
 
 	[Fact]
@@ -70,11 +72,19 @@ public class CameraTests : SceneTest
 	{
 		Do("login Ann", "wait 10");
 		GameObject cameraObject = Game.playerCamera.gameObject;
-		cameraObject.GetComponent<AnalogGlitch>().enabled = false;
+		AnalogGlitch analog = cameraObject.GetComponent<AnalogGlitch>();
+		DigitalGlitch digital = cameraObject.GetComponent<DigitalGlitch>();
+		VignetteAndChromaticAberration vignette = cameraObject.GetComponent<VignetteAndChromaticAberration>();
+		analog.enabled = false;
+		bool[] atShare = null;
+		MobileNativeShare.opened = message => atShare = new[] { message.Contains("#indiegame"), !GameScene.share.menu.activeSelf,
+			Game.copyright.activeSelf, analog.enabled && digital.enabled && vignette.enabled };
 		Do("click ShareScreenshot");
-		Assert.False(cameraObject.GetComponent<AnalogGlitch>().enabled);
-		Assert.False(cameraObject.GetComponent<DigitalGlitch>().enabled);
-		Assert.True(cameraObject.GetComponent<VignetteAndChromaticAberration>().enabled);
+		Assert.Equal(new[] { true, true, true, true }, atShare);
+
+		Assert.False(analog.enabled);
+		Assert.False(digital.enabled);
+		Assert.True(vignette.enabled);
 		Assert.True(GameScene.share.menu.activeSelf);
 		Assert.False(Game.copyright.activeSelf);
 		Assert.Equal(100, Social.reportedProgress["Ann"][GPGSIds.achievement_andromeda_star]);

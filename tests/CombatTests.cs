@@ -3,13 +3,6 @@ using Xunit;
 
 public class CombatTests : SceneTest
 {
-	static void ClearObstacles()
-	{
-		foreach (GameObject obstacle in Tagged("Obstacle")) {
-			ReusingManager.Despawn(obstacle);
-		}
-	}
-
 	static GameObject Ahead(GameObject prefab, float distance)
 	{
 		return ReusingManager.Spawn(prefab, Game.player.transform.position + new Vector3(0, 0, distance), Quaternion.identity);
@@ -78,8 +71,9 @@ public class CombatTests : SceneTest
 	public void ABossKilledOrPassedGivesTheNextLevelWithAnotherBossAndField()
 	{
 		StartRun();
-		SpawnBoss(0);
+		// The game's own boss, so that NewLevel knows its kind; a closed pyramid is made hurtable.
 		GameObject boss = Game.boss;
+		boss.GetComponent<HealthManager>().invincible = false;
 		int score = Vars.GetInt("score");
 		GameObject field = Game.fieldOfAstreoids.activeSelf ? Game.fieldOfAstreoids : Game.fieldOfCrystals.activeSelf ? Game.fieldOfCrystals : Game.fieldOfDebris;
 		boss.GetComponent<DestroyedByPlayer>().enabled = true;

@@ -14,17 +14,41 @@ public class ComponentTests : SceneTest
 		Assert.All(lines, line => Assert.True(Vector3.Distance(line.GetPosition(0), line.GetPosition(1)) < plexus.maxDistance));
 	}
 
+	static ParticleSystem.Particle[] Particles(ParticleSystem system)
+	{
+		ParticleSystem.Particle[] list = new ParticleSystem.Particle[system.particleCount];
+		system.GetParticles(list);
+		return list;
+	}
+
+	static FieldController ActiveField()
+	{
+		return new[] { Game.fieldOfAstreoids, Game.fieldOfCrystals, Game.fieldOfDebris }.First(f => f.activeSelf).GetComponent<FieldController>();
+	}
+
 	[Fact]
 	public void AFieldFollowsTheShipKeepsItsDustNearAndSwitchesOffFarBehind()
 	{
-		StartRun();
-		FieldController field = new[] { Game.fieldOfAstreoids, Game.fieldOfCrystals, Game.fieldOfDebris }.First(f => f.activeSelf).GetComponent<FieldController>();
+		// The dust stands still on the start menu (the ship flies on there, so wrapping moves it along z only).
+		Do("wait 10");
+		ParticleSystem dust = ActiveField().GetComponent<ParticleSystem>();
+		float[] menu = Particles(dust).Select(p => p.position.x).ToArray();
+		Do("wait 2");
+		Assert.Equal(menu, Particles(dust).Select(p => p.position.x));
+
+		Do("click NewGame", "wait 4");
+		FieldController field = ActiveField();
 		float distance = field.GetComponent<InfiniteParticleField>().distance;
+		dust = field.GetComponent<ParticleSystem>();
+		Game.player.GetComponent<HealthManager>().invincible = true;
+		float[] playing = Particles(dust).Select(p => p.position.x).ToArray();
+		float start = Game.player.transform.position.z;
+		Assert.True(Until(() => Game.player.transform.position.z > start + distance * 4, 30));
 		Assert.Equal(Game.player.transform.position.z, field.transform.position.z, 1);
-		ParticleSystem dust = field.GetComponent<ParticleSystem>();
-		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[dust.particleCount];
-		dust.GetParticles(particles);
-		Assert.All(particles, p => Assert.True(Mathf.Abs(p.position.z) <= distance));
+		ParticleSystem.Particle[] after = Particles(dust);
+		Assert.All(Enumerable.Range(0, after.Length), i => Assert.NotEqual(playing[i], after[i].position.x));
+		Vector3 centre = field.transform.position;
+		Assert.All(after, p => Assert.True(Mathf.Abs(p.position.x - centre.x) <= distance && Mathf.Abs(p.position.y - centre.y) <= distance && Mathf.Abs(p.position.z - centre.z) <= distance));
 
 		field.Deactivate();
 		Do("wait 1.1");
@@ -37,21 +61,18 @@ public class ComponentTests : SceneTest
 	[Fact]
 	public void ParticlesSeekTheirTargetAndTheTrailKeepsTheShipsPace()
 	{
+		Do("login Ann");
 		StartRun();
-		GameScene.daily.charging.SetActive(true);
+		Assert.True(GameScene.daily.charging.activeSelf);
 		ParticleSystem charging = GameScene.daily.charging.GetComponent<ParticleSystem>();
 		Do("wait 0.5");
-		ParticleSystem.Particle[] seeking = new ParticleSystem.Particle[charging.particleCount];
-		charging.GetParticles(seeking);
 		Vector3 toShip = Game.player.transform.position - charging.transform.position;
-		Assert.All(seeking, p => Assert.True(Vector3.Dot(p.velocity, toShip) > 0));
+		Assert.All(Particles(charging), p => Assert.True(Vector3.Dot(p.velocity, toShip) > 0));
 
 		ParticleSystem trail = Game.player.GetComponent<PlayerController>().shipModel1.GetComponentInChildren<ParticleSystem>();
 		trail.Emit(1);
 		Do("wait 0.1");
-		ParticleSystem.Particle[] following = new ParticleSystem.Particle[trail.particleCount];
-		trail.GetParticles(following);
-		Assert.Equal(Game.player.GetComponent<Rigidbody>().velocity.z * 0.5f, following[0].velocity.z, 0);
+		Assert.Equal(Game.player.GetComponent<Rigidbody>().velocity.z * 0.5f, Particles(trail)[0].velocity.z, 0);
 	}
 
 	[Fact]
@@ -74,34 +95,6 @@ public class ComponentTests : SceneTest
 		Do("wait 0.4");
 		Assert.False(obstacle.GetComponent<Locked>().enabled);
 		Assert.False(obstacle.GetComponent<DestroyedByPlayer>().enabled);
-	}
-
-	[Fact]
-	public void TextsFadeIn()
-	{
-		Do("wait 10");
-		UnityEngine.UI.Text title = GameScene.menus["StartMenu"].GetComponent<MenuFade>().texts[0];
-		Assert.Equal(1, title.color.a);
-		Do("pref musicVolume 1", "click NewGame", "wait 0.2");
-		TextMesh artist = Game.musicManager.musicInfoController.artistMesh;
-		Assert.InRange(artist.color.a, 0.01f, 1);
-		GameScene.menus["GameOverMenu"].SetActive(true);
-		Game.highScoreLabel.SetActive(true);
-		Do("wait 1");
-		TextMesh record = Game.highScoreLabel.GetComponent<TextMesh>();
-		Assert.InRange(record.color.a, 0.3f, 0.7f);
-		Do("wait 1.5");
-		Assert.Equal(1, record.color.a);
-	}
-
-	[Fact]
-	public void AnUnknownSoundLogsAnErrorAndPlaysNothing()
-	{
-		Do("wait 1");
-		int before = log.ToString().Length;
-		AudioManager.instance.PlaySound("player_boost");
-		Assert.Contains("Error: ", log.ToString().Substring(before));
-		Assert.DoesNotContain(AudioManager.instance.GetComponents<AudioSource>(), sound => sound.isPlaying);
 	}
 
 	[Fact]

@@ -81,13 +81,17 @@ public class MenuTests : SceneTest
 		Assert.True(Shown("StartMenu"));
 		Assert.False(Shown("ShopMenu"));
 
-		Do("click NewGame", "wait 4", "click Pause", "click Settings", "click CloseSettings");
+		Do("click NewGame", "wait 4", "click Pause", "click Settings");
+		Assert.True(Shown("SettingsMenu"));
+		Do("click CloseSettings");
 		Assert.True(Shown("PauseMenu"));
 		Assert.False(Shown("SettingsMenu"));
 
 		Do("click Resume", "wait 3");
 		Game.player.GetComponent<HealthManager>().ReduceHealth(100);
-		Do("wait 2", "click Settings", "click CloseSettings");
+		Do("wait 2", "click Settings");
+		Assert.True(Shown("SettingsMenu"));
+		Do("click CloseSettings");
 		Assert.True(Shown("GameOverMenu"));
 		Assert.False(Shown("SettingsMenu"));
 	}

@@ -13,10 +13,14 @@ public class PowerTests : SceneTest
 	public void PowerOneSendsMissilesThatLockTheirOwnTargetsAndDestroyThem()
 	{
 		StartRun();
+		Powers.powerCharge.SetFloat("1", 0.9f);
 		OpenSelector();
-		foreach (GameObject obstacle in Tagged("Obstacle")) {
-			ReusingManager.Despawn(obstacle);
-		}
+		Do("click Power1", "release", "wait 3");
+		Assert.Empty(Object.FindObjectsOfType<MissileController>());
+		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("1"));
+
+		OpenSelector();
+		ClearObstacles();
 		Vector3 ship = Game.player.transform.position;
 		GameObject near = ReusingManager.Spawn(Game.asteroids[0], ship + new Vector3(5, 5, 40), Quaternion.identity);
 		GameObject far = ReusingManager.Spawn(Game.asteroids[0], ship + new Vector3(-5, 8, 70), Quaternion.identity);
@@ -39,10 +43,19 @@ public class PowerTests : SceneTest
 	public void PowerTwoSpendsChargeInsteadOfHealthAndEnds()
 	{
 		StartRun();
+		Powers.powerCharge.SetFloat("2", 0.9f);
+		OpenSelector();
+		Do("click Power2", "release", "wait 3");
+		Assert.False(Powers.power2Active);
+		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("2"));
+
 		Powers.powerCharge.SetFloat("2", 1);
 		OpenSelector();
 		Do("click Power2", "release", "wait 1");
 		Assert.True(Powers.power2Active);
+		// Under the overdrive a pyramid can be hurt from the start.
+		SpawnBoss(2);
+		Assert.False(Game.boss.GetComponent<HealthManager>().invincible);
 		float charge = Powers.powerCharge.GetFloat("2");
 		Assert.True(charge < 1);
 		float health = Health(Game.player);
@@ -54,21 +67,5 @@ public class PowerTests : SceneTest
 		Assert.False(Powers.power2Active);
 		Assert.Equal(0, Powers.powerCharge.GetFloat("2"));
 		Assert.False(Game.player.GetComponent<HealthManager>().invincible);
-	}
-
-	[Fact]
-	public void APowerWithoutAFullChargeDoesNothing()
-	{
-		StartRun();
-		Powers.powerCharge.SetFloat("1", 0.9f);
-		Powers.powerCharge.SetFloat("2", 0.9f);
-		OpenSelector();
-		Do("click Power1", "release", "wait 3");
-		OpenSelector();
-		Do("click Power2", "wait 0.1");
-		Assert.Empty(Object.FindObjectsOfType<MissileController>());
-		Assert.False(Powers.power2Active);
-		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("1"));
-		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("2"));
 	}
 }

@@ -1,6 +1,7 @@
 // Every test starts the scene the start builds, on fresh stand-ins, and drives it as the commands do.
 using System;
 using System.IO;
+using EasyMobile;
 using GameSparks.Core;
 using Leguar.HiddenVars;
 using UnityEngine;
@@ -13,16 +14,18 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
 	// What the game printed; no test may end with an exception in it.
-	protected readonly StringWriter log = new StringWriter();
+	protected static StringWriter log;
 
 	protected SceneTest()
 	{
+		log = new StringWriter();
 		Console.SetOut(log);
 		Host.Reset();
 		GSServer.Reset();
 		Social.Reset();
 		StandardPurchasingModule.Reset();
 		Advertisement.showResult = ShowResult.Finished;
+		MobileNativeShare.opened = null;
 		GameScene.Launch();
 	}
 
@@ -31,10 +34,13 @@ public abstract class SceneTest : IDisposable
 		Assert.DoesNotContain("Exception: ", log.ToString());
 	}
 
+	// A command that the start refuses fails the test.
 	protected static void Do(params string[] lines)
 	{
 		foreach (string line in lines) {
+			int before = log.GetStringBuilder().Length;
 			Commands.Run(line);
+			Assert.DoesNotMatch("No button |Unknown command|Wrong command|touchpad is not there", log.ToString().Substring(before));
 		}
 	}
 
@@ -74,6 +80,13 @@ public abstract class SceneTest : IDisposable
 	protected static GameObject[] Tagged(string tag)
 	{
 		return GameObject.FindGameObjectsWithTag(tag);
+	}
+
+	protected static void ClearObstacles()
+	{
+		foreach (GameObject obstacle in Tagged("Obstacle")) {
+			ReusingManager.Despawn(obstacle);
+		}
 	}
 
 	/// <summary>

@@ -59,10 +59,13 @@ public class ServerTests : SceneTest
 		Assert.False(Game.highScoreLabel.activeSelf);
 		Assert.False(UnityEngine.Social.reportedProgress.ContainsKey("Ann"));
 
-		Do("click NewGame");
 		GameOverWith(1500);
 		Assert.True(Game.highScoreLabel.activeSelf);
 		Assert.Equal("Ann", Game.highScorePlayer.GetComponent<UnityEngine.TextMesh>().text);
+		UnityEngine.TextMesh record = Game.highScoreLabel.GetComponent<UnityEngine.TextMesh>();
+		Assert.InRange(record.color.a, 0.1f, 0.5f);
+		Do("wait 2");
+		Assert.Equal(1, record.color.a);
 		Assert.Equal(100, UnityEngine.Social.reportedProgress["Ann"][GPGSIds.achievement_world_record]);
 	}
 

@@ -90,16 +90,14 @@ public class ShopTests : SceneTest
 		music = Game.GetComponent<AudioSource>();
 		Assert.Same(clip, music.clip);
 		Assert.InRange(music.time, time, time + 1);
-	}
 
-	[Fact]
-	public void WithAdsRemovedContinueNeedsNoAd()
-	{
+		// With ads removed, no ad is needed.
+		Do("wait 3");
+		Game.player.GetComponent<HealthManager>().ReduceHealth(100);
 		GameManager.instance.purchases.SetBool("RemoveAds", true);
-		GameOver();
 		Advertisement.showResult = ShowResult.Failed;
-		Do("click Continue", "wait 0.5");
+		Do("wait 2", "click Continue", "wait 0.5");
 		Assert.Equal(GameManager.GameState.PLAYING, GameManager.instance.gameState);
-		Assert.Equal(2, Vars.GetInt("lives"));
+		Assert.Equal(1, Vars.GetInt("lives"));
 	}
 }

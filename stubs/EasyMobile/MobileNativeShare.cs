@@ -5,9 +5,13 @@ namespace EasyMobile
 {
 	public static class MobileNativeShare
 	{
+		/// <summary>Called with the message as the sheet opens; a test may look at the screen then.</summary>
+		public static System.Action<string> opened;
+
 		public static void ShareScreenshot(string filename, string message, string subject)
 		{
 			Debug.Log("Share: screenshot \"" + filename + ".png\", message \"" + message + "\", subject \"" + subject + "\"");
+			opened?.Invoke(message);
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
 	public interface IExtensionProvider {}
 
@@ -31,7 +31,6 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; internal set; }
-		public ProductType type { get; internal set; }
 	}
 
 	public class ProductMetadata
@@ -47,7 +46,6 @@ namespace UnityEngine.Purchasing
 		public bool availableToPurchase { get; internal set; }
 		/// <summary>After a paid purchase: JSON with Store, TransactionID and ProductId.</summary>
 		public string receipt { get; internal set; }
-		public string transactionID { get; internal set; }
 	}
 
 	public class ProductCollection
@@ -113,7 +111,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			definitions.Add(new ProductDefinition { id = id, type = type });
+			definitions.Add(new ProductDefinition { id = id });
 			return this;
 		}
 	}
@@ -164,10 +162,10 @@ namespace UnityEngine.Purchasing
 					listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				}
 				else {
-					product.transactionID = StandardPurchasingModule.IssueTransaction(product.definition.id);
+					string transactionID = StandardPurchasingModule.IssueTransaction(product.definition.id);
 					product.receipt = JsonSerializer.Serialize(new Dictionary<string, string> {
 						{ "Store", "GooglePlay" },
-						{ "TransactionID", product.transactionID },
+						{ "TransactionID", transactionID },
 						{ "ProductId", product.definition.id }
 					});
 					listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });

@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: Rigidbody moved in fixed steps (no gravity), colliders as world axis-aligned boxes sending trigger enter/exit.
+// Stand-in for Unity's physics: Rigidbody moved in fixed steps (no gravity), colliders as boxes turning with their objects, sending trigger enter/exit.
 using System;
 using System.Collections.Generic;
 
@@ -54,12 +54,16 @@ namespace UnityEngine
         }
 
         internal bool IsLive => m_Enabled && !m_Destroyed && gameObject.IsLive;
-        internal virtual Vector3 LocalCenter => Vector3.zero;
         internal virtual Vector3 LocalSize => Vector3.one;
-        internal Vector3 WorldCenter => transform.TransformPoint(LocalCenter);
-        internal Vector3 WorldExtents
+        /// <summary>The box's axes, the object's right, up and forward, each half the box's size long.</summary>
+        internal Vector3[] WorldHalfAxes
         {
-            get { Vector3 s = transform.lossyScale, z = LocalSize; return new Vector3(Math.Abs(s.x * z.x), Math.Abs(s.y * z.y), Math.Abs(s.z * z.z)) * 0.5f; }
+            get
+            {
+                Vector3 s = Vector3.Scale(transform.lossyScale, LocalSize) * 0.5f;
+                Quaternion r = transform.rotation;
+                return new[] { r * Vector3.right * Math.Abs(s.x), r * Vector3.up * Math.Abs(s.y), r * Vector3.forward * Math.Abs(s.z) };
+            }
         }
     }
 
@@ -84,8 +88,8 @@ namespace UnityEngine
 
             var live = Engine.colliders.FindAll(c => c.IsLive);
             int n = live.Count;
-            var center = new Vector3[n]; var ext = new Vector3[n]; var body = new Rigidbody[n];
-            for (int i = 0; i < n; i++) { center[i] = live[i].WorldCenter; ext[i] = live[i].WorldExtents; body[i] = live[i].attachedRigidbody; }
+            var center = new Vector3[n]; var half = new Vector3[n][]; var body = new Rigidbody[n];
+            for (int i = 0; i < n; i++) { center[i] = live[i].transform.position; half[i] = live[i].WorldHalfAxes; body[i] = live[i].attachedRigidbody; }
 
             var overlapping = new HashSet<long>();
             var enters = new List<(Collider, Collider)>();
@@ -94,8 +98,7 @@ namespace UnityEngine
                 {
                     Collider a = live[i], b = live[j];
                     if (a.gameObject == b.gameObject || (body[i] != null && body[i] == body[j])) continue;
-                    Vector3 d = center[i] - center[j], e = ext[i] + ext[j];
-                    if (Math.Abs(d.x) >= e.x || Math.Abs(d.y) >= e.y || Math.Abs(d.z) >= e.z) continue;
+                    if (!Overlap(center[i] - center[j], half[i], half[j])) continue;
                     long key = Key(a, b);
                     overlapping.Add(key);
                     if (contacts.TryGetValue(key, out var c) && c.a.m_Gen == c.genA && c.b.m_Gen == c.genB) continue;
@@ -114,6 +117,19 @@ namespace UnityEngine
 
             foreach (var (a, b) in enters) { Send(a, b, "OnTriggerEnter"); Send(b, a, "OnTriggerEnter"); }
             foreach (var (a, b) in exits) { Send(a, b, "OnTriggerExit"); Send(b, a, "OnTriggerExit"); }
+        }
+
+        /// <summary>Boxes d apart overlap when no axis parts them: a face of either, or a crossing of their edges.</summary>
+        static bool Overlap(Vector3 d, Vector3[] a, Vector3[] b)
+        {
+            for (int k = 0; k < 15; k++)
+            {
+                Vector3 l = k < 3 ? a[k] : k < 6 ? b[k - 3] : Vector3.Cross(a[k / 3 - 2], b[k % 3]);
+                float r = 0;
+                for (int i = 0; i < 3; i++) r += Math.Abs(Vector3.Dot(a[i], l)) + Math.Abs(Vector3.Dot(b[i], l));
+                if (l.sqrMagnitude > 1e-12f && Math.Abs(Vector3.Dot(d, l)) >= r) return false;
+            }
+            return true;
         }
 
         static long Key(Collider a, Collider b) => ((long)Math.Min(a.m_Id, b.m_Id) << 32) | (uint)Math.Max(a.m_Id, b.m_Id);

@@ -27,14 +27,9 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         Vector3[] m_Positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, Math.Max(0, value));
-        }
         public void SetPosition(int index, Vector3 position)
         {
-            if (index >= m_Positions.Length) positionCount = index + 1;
+            if (index >= m_Positions.Length) Array.Resize(ref m_Positions, index + 1);
             m_Positions[index] = position;
         }
         public Vector3 GetPosition(int index) => m_Positions[index];
@@ -55,7 +50,7 @@ namespace UnityEngine
 
     public enum ParticleSystemSimulationSpace { Local, World, Custom }
 
-    /// <summary>Keeps a list of particles moving by their velocity each frame; no emission over time, no lifetime.</summary>
+    /// <summary>Keeps a list of particles moving by their velocity each frame while it plays; no emission over time, no lifetime.</summary>
     public class ParticleSystem : Component
     {
         public struct Particle
@@ -72,8 +67,9 @@ namespace UnityEngine
             readonly ParticleSystem s;
             internal MainModule(ParticleSystem s) { this.s = s; }
             public ParticleSystemSimulationSpace simulationSpace { get => s.m_SimulationSpace; set => s.m_SimulationSpace = value; }
-            public Transform customSimulationSpace { get => s.m_CustomSpace; set => s.m_CustomSpace = value; }
-            public int maxParticles { get => s.m_MaxParticles; set => s.m_MaxParticles = value; }
+            public Transform customSimulationSpace => s.m_CustomSpace;
+            public int maxParticles => s.m_MaxParticles;
+            public bool playOnAwake { get => s.m_PlayOnAwake; set => s.m_PlayOnAwake = value; }
         }
 
         public struct EmissionModule
@@ -87,6 +83,7 @@ namespace UnityEngine
         Transform m_CustomSpace;
         int m_MaxParticles = 1000;
         bool m_EmissionEnabled = true;
+        bool m_PlayOnAwake = true, m_Paused;
         List<Particle> m_Particles = new List<Particle>();
 
         public MainModule main => new MainModule(this);
@@ -119,9 +116,11 @@ namespace UnityEngine
             for (int i = 0; i < size && i < particles.Length; i++) m_Particles.Add(particles[i]);
         }
 
+        /// <summary>Steps the particles by t and leaves the system paused, as Unity's does.</summary>
         public void Simulate(float t, bool withChildren, bool restart)
         {
             if (restart) m_Particles.Clear();
+            m_Paused = true;
             Move(t);
             if (withChildren) ForChildren(p => p.Simulate(t, false, restart));
         }
@@ -138,7 +137,7 @@ namespace UnityEngine
 
         internal void Advance(float dt)
         {
-            if (!m_Destroyed && gameObject.IsLive) Move(dt);
+            if (m_PlayOnAwake && !m_Paused && !m_Destroyed && gameObject.IsLive) Move(dt);
         }
     }
 }
