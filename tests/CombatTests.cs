@@ -75,7 +75,7 @@ public class CombatTests : SceneTest
 		GameObject boss = Game.boss;
 		boss.GetComponent<HealthManager>().invincible = false;
 		int score = Vars.GetInt("score");
-		GameObject field = Game.fieldOfAstreoids.activeSelf ? Game.fieldOfAstreoids : Game.fieldOfCrystals.activeSelf ? Game.fieldOfCrystals : Game.fieldOfDebris;
+		GameObject field = ActiveField().gameObject;
 		boss.GetComponent<DestroyedByPlayer>().enabled = true;
 		boss.GetComponent<HealthManager>().ReduceHealth(1000);
 		Assert.Equal(2, Vars.GetInt("level"));

@@ -21,11 +21,6 @@ public class ComponentTests : SceneTest
 		return list;
 	}
 
-	static FieldController ActiveField()
-	{
-		return new[] { Game.fieldOfAstreoids, Game.fieldOfCrystals, Game.fieldOfDebris }.First(f => f.activeSelf).GetComponent<FieldController>();
-	}
-
 	[Fact]
 	public void AFieldFollowsTheShipKeepsItsDustNearAndSwitchesOffFarBehind()
 	{

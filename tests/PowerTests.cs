@@ -9,15 +9,23 @@ public class PowerTests : SceneTest
 		Assert.True(Game.powerSelector.activeSelf);
 	}
 
+	/// <summary>
+	/// A power used with its charge not full keeps the charge; the caller checks it did nothing.
+	/// </summary>
+	static void UseWithoutFullCharge(string power)
+	{
+		Powers.powerCharge.SetFloat(power, 0.9f);
+		OpenSelector();
+		Do("click Power" + power, "release", "wait 3");
+		Assert.Equal(0.9f, Powers.powerCharge.GetFloat(power));
+	}
+
 	[Fact]
 	public void PowerOneSendsMissilesThatLockTheirOwnTargetsAndDestroyThem()
 	{
 		StartRun();
-		Powers.powerCharge.SetFloat("1", 0.9f);
-		OpenSelector();
-		Do("click Power1", "release", "wait 3");
+		UseWithoutFullCharge("1");
 		Assert.Empty(Object.FindObjectsOfType<MissileController>());
-		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("1"));
 
 		OpenSelector();
 		ClearObstacles();
@@ -43,11 +51,8 @@ public class PowerTests : SceneTest
 	public void PowerTwoSpendsChargeInsteadOfHealthAndEnds()
 	{
 		StartRun();
-		Powers.powerCharge.SetFloat("2", 0.9f);
-		OpenSelector();
-		Do("click Power2", "release", "wait 3");
+		UseWithoutFullCharge("2");
 		Assert.False(Powers.power2Active);
-		Assert.Equal(0.9f, Powers.powerCharge.GetFloat("2"));
 
 		Powers.powerCharge.SetFloat("2", 1);
 		OpenSelector();

@@ -1,6 +1,7 @@
 // Every test starts the scene the start builds, on fresh stand-ins, and drives it as the commands do.
 using System;
 using System.IO;
+using System.Linq;
 using EasyMobile;
 using GameSparks.Core;
 using Leguar.HiddenVars;
@@ -80,6 +81,11 @@ public abstract class SceneTest : IDisposable
 	protected static GameObject[] Tagged(string tag)
 	{
 		return GameObject.FindGameObjectsWithTag(tag);
+	}
+
+	protected static FieldController ActiveField()
+	{
+		return new[] { Game.fieldOfAstreoids, Game.fieldOfCrystals, Game.fieldOfDebris }.First(f => f.activeSelf).GetComponent<FieldController>();
 	}
 
 	protected static void ClearObstacles()
