@@ -90,6 +90,7 @@ public class BossPyramid : MonoBehaviour
 		
 	IEnumerator Atacking() {
 		int mineCount=0;
+		mines.Clear ();
 		while (mineCount<10) {
 			pathLenght = _transform.position.z - lastPosition;	
 			if (pathLenght>spawnDistanceInterval) {
@@ -136,8 +137,7 @@ public class BossPyramid : MonoBehaviour
 		
 		if (!playerPowers.power2Active)
 			healthManager.invincible = true;
-		// Starts the next volley; the mine count and list start again from zero only in the new
-		// run.
+		// Starts the next volley; the mine count and list start again from zero in the new run.
 		StartCoroutine (Atacking ());
 	}
 }

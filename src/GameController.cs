@@ -578,8 +578,8 @@ public class GameController : MonoBehaviour
 	
 	public void CloseShop ()
 	{
-		// Only main and settings are handled, so a shop opened from any other state has no return
-		// path here.
+		// Main, settings and game-over menus are handled, so a shop opened from any other state has
+		// no return path here.
 		switch (returnFromShopMenu)
 		{
 			case CurrentMenu.MAINMENU:
@@ -588,6 +588,11 @@ public class GameController : MonoBehaviour
 			case CurrentMenu.SETTINGSMENU:
 				if (onSettings!=null) {
 					onSettings.Invoke();
+				}
+				break;
+			case CurrentMenu.GAMEOVERMENU:
+				if (onGameOver!=null) {
+					onGameOver.Invoke();
 				}
 				break;
 			default:
@@ -755,9 +760,8 @@ public class GameController : MonoBehaviour
 	void ReportScore()
 	{
 		if (!GameSparksManager.instance.anonymous) {
-		// The leaderboard and submit requests run at the same time. currentHighScore stays 0
-		// unless the leaderboard reply arrives before the submit reply, and a result of 0 marks
-		// any positive score as a new record.
+		// The score is submitted once the leaderboard reply is in, so currentHighScore holds the
+		// best score before this one; it stays 0 if that reply fails.
 		double currentHighScore = 0.0f;
 		
 		new LeaderboardDataRequest()
@@ -772,7 +776,6 @@ public class GameController : MonoBehaviour
 				} else {
 					Debug.LogError("Error retrieving leaderboard data... \n "+highScoreResponse.Errors.JSON);
 				}
-			});
 
 			new LogEventRequest()
 			.SetEventKey ("SUBMIT_SCORE")
@@ -795,6 +798,7 @@ public class GameController : MonoBehaviour
 				// The final score is shown whether the submit succeeded or failed.
 				finalScoreLabel.SetActive(true);
 				finalScoreValue.SetActive(true);
+			});
 			});
 		}
 		else

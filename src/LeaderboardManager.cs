@@ -349,6 +349,7 @@ public class LeaderboardManager : MonoBehaviour{
                                 break;
                             }
                         }
+                        SaveLeaderboardToManager();
                     }
                     else {
                         Debug.LogError("Error retrieving leaderboard data... \n "+response.Errors.JSON.ToString());
@@ -396,6 +397,7 @@ public class LeaderboardManager : MonoBehaviour{
                                 break;
                             }
                         }
+                        SaveLeaderboardToManager();
                     }
                     else {
                         Debug.LogError("Error retrieving leaderboard data... \n "+response.Errors.JSON.ToString());
@@ -446,6 +448,7 @@ public class LeaderboardManager : MonoBehaviour{
                             }
                             count++;
                         }
+                        SaveLeaderboardToManager();
                     }
                     else {
                         Debug.LogError("Error retrieving around player leaderboard data... \n "+response.Errors.JSON.ToString());
@@ -453,8 +456,8 @@ public class LeaderboardManager : MonoBehaviour{
                 });
         }
 
-        // This runs when the requests are sent, not when they answer. The cache stores the text on
-        // screen at this moment.
+        // This runs when the requests are sent, not when they answer; each reply saves its rows
+        // again once they are filled.
         SaveLeaderboardToManager();
     }
 

@@ -21,14 +21,23 @@ public class MissileController : MonoBehaviour {
 	private bool targetLockedState;
 	private Rigidbody playerRigidbody;
 	private Transform _transform;
+	private float startTurnSpeed;
+	private float startRandomOffset;
+
+	void Awake () {
+		startTurnSpeed = turnSpeed;
+		startRandomOffset = randomOffset;
+	}
 
 	void OnEnable () {
 		_transform = transform;
 
 		lifeTime = 0.0f;
+		turnSpeed = startTurnSpeed;
+		randomOffset = startRandomOffset;
 
 		player = GameObject.FindWithTag("Player");
-		playerRigidbody = player.GetComponentInChildren<Rigidbody>();
+		playerRigidbody = player ? player.GetComponentInChildren<Rigidbody>() : null;
 
 		// The trail spawns one unit behind the missile on Z. FixedUpdate then pins it to the
 		// missile every step.
@@ -114,6 +123,10 @@ public class MissileController : MonoBehaviour {
 
 		// increment the time in the life of this missile
 		lifeTime = lifeTime + Time.deltaTime;
+		if (lifeTime > maxLifeTime) {
+			ReusingManager.Despawn(gameObject);
+			return;
+		}
 
 		FindTarget();
 

@@ -24,7 +24,8 @@ public class Missile_boss : MonoBehaviour {
 
 	void Update () {
 		// position of the missile is controls by a rateless slave signal
-		_transform.position = new Vector3(Mathf.MoveTowards(_transform.position.x, playerTransform.position.x, Time.deltaTime * 2), Mathf.MoveTowards(_transform.position.y, playerTransform.position.y, Time.deltaTime * 2), _transform.position.z);
+		if (player)
+			_transform.position = new Vector3(Mathf.MoveTowards(_transform.position.x, playerTransform.position.x, Time.deltaTime * 2), Mathf.MoveTowards(_transform.position.y, playerTransform.position.y, Time.deltaTime * 2), _transform.position.z);
 	}
 
 	IEnumerator RotateToPlayer() {

@@ -24,13 +24,12 @@ public class MusicInfoController : MonoBehaviour {
 	}
 	
 	IEnumerator ShowingTrackInfo() {
-		// Alpha rises by Time.deltaTime each frame until it reaches the 255 target used by the
-		// loop condition.
-		while (artistMesh.color.a < 255) {
-			artistMesh.color = new Color(255, 255, 255, Mathf.MoveTowards(artistMesh.color.a, 255, Time.deltaTime));
-            artistBackMesh.color = new Color(255, 0, 255, Mathf.MoveTowards(artistBackMesh.color.a, 255, Time.deltaTime));
-            trackMesh.color = new Color(255, 255, 255, Mathf.MoveTowards(trackMesh.color.a, 255, Time.deltaTime));
-            trackBackMesh.color = new Color(0, 255, 255, Mathf.MoveTowards(trackBackMesh.color.a, 255, Time.deltaTime));
+		// Alpha rises by Time.deltaTime each frame until it reaches 1, fully shown.
+		while (artistMesh.color.a < 1) {
+			artistMesh.color = new Color(255, 255, 255, Mathf.MoveTowards(artistMesh.color.a, 1, Time.deltaTime));
+            artistBackMesh.color = new Color(255, 0, 255, Mathf.MoveTowards(artistBackMesh.color.a, 1, Time.deltaTime));
+            trackMesh.color = new Color(255, 255, 255, Mathf.MoveTowards(trackMesh.color.a, 1, Time.deltaTime));
+            trackBackMesh.color = new Color(0, 255, 255, Mathf.MoveTowards(trackBackMesh.color.a, 1, Time.deltaTime));
 
 			yield return new WaitForEndOfFrame();
 		}

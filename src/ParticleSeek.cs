@@ -19,21 +19,21 @@ public class ParticleSeek : MonoBehaviour {
 
 		for (var i = 0; i < particles.Length; i++) {
 			var particle = particles[i];
-			Vector3 particlePosition;
+			Vector3 targetPosition;
 
-			// Converts the particle to world space so the direction compares with target's world
-			// position.
+			// Converts the target to the simulation space, in which the particle's position and
+			// velocity are given.
 			if (_particleSystem.main.simulationSpace == ParticleSystemSimulationSpace.Local) {
-				particlePosition = transform.TransformPoint(particle.position);
+				targetPosition = transform.InverseTransformPoint(target.position);
 			} else {
 				if (_particleSystem.main.simulationSpace == ParticleSystemSimulationSpace.Custom) {
-					particlePosition = _particleSystem.main.customSimulationSpace.TransformPoint(particle.position);
+					targetPosition = _particleSystem.main.customSimulationSpace.InverseTransformPoint(target.position);
 				} else {
-					particlePosition = particle.position;
+					targetPosition = target.position;
 				}
 			}
 
-			var direction = (target.position - particlePosition).normalized;
+			var direction = (targetPosition - particle.position).normalized;
 			// The speed gain is force per second: force 10 at 60 fps adds about 0.17 per frame.
 			var targetVelocity = direction * force * Time.deltaTime;
 

@@ -35,7 +35,7 @@ public class Touchpad : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
 
     public void OnPointerDown(PointerEventData data)
     {
-        // A second finger does not restart tracking; it only moves the origin used for direction.
+        // A second finger neither restarts tracking nor moves the origin used for direction.
         if (!touched)
         {
             touched = true;
@@ -44,9 +44,8 @@ public class Touchpad : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
             touchedTime = 0;
             moveDirection = Vector2.zero;
             swipeDirection = Vector2.zero;
+            origin = data.position;
         }
-
-        origin = data.position;
     }
     
     public void OnDrag(PointerEventData data)

@@ -103,5 +103,7 @@ public class BossTests : SceneTest
 		Assert.True(Until(() => health.invincible, 5));
 		Assert.True(Playing("boss_mine_launch"));
 		Assert.Equal(Vector3.zero, pyramid.top1.localPosition);
+		// The next volley lays its mines in a new list.
+		Assert.True(pyramid.mines.Count < 10);
 	}
 }

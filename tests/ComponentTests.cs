@@ -60,9 +60,12 @@ public class ComponentTests : SceneTest
 		StartRun();
 		Assert.True(GameScene.daily.charging.activeSelf);
 		ParticleSystem charging = GameScene.daily.charging.GetComponent<ParticleSystem>();
+		// Turned round and started afresh, its local-space particles still head for the ship.
+		charging.transform.rotation = Quaternion.Euler(0, 180, 0);
+		charging.SetParticles(new ParticleSystem.Particle[20], 20);
 		Do("wait 0.5");
 		Vector3 toShip = Game.player.transform.position - charging.transform.position;
-		Assert.All(Particles(charging), p => Assert.True(Vector3.Dot(p.velocity, toShip) > 0));
+		Assert.All(Particles(charging), p => Assert.True(Vector3.Dot(charging.transform.rotation * p.velocity, toShip) > 0));
 
 		ParticleSystem trail = Game.player.GetComponent<PlayerController>().shipModel1.GetComponentInChildren<ParticleSystem>();
 		trail.Emit(1);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class MenuTests : SceneTest
@@ -103,7 +104,10 @@ public class MenuTests : SceneTest
 		PlayerController ship = Game.player.GetComponent<PlayerController>();
 		ParticleSystem trail = ship.shipModel1.GetComponentInChildren<ParticleSystem>();
 		float speed = ship.movementSpeed;
-		Do("touch 100 100", "release 400 100", "wait 0.1");
+		// A second finger on the pad does not change the first one's swipe.
+		Do("touch 100 100");
+		Host.Frame(() => Game.touchpad.OnPointerDown(new PointerEventData { position = new Vector2(400, 500), pointerId = 1 }));
+		Do("release 400 100", "wait 0.1");
 		Assert.True(Game.player.transform.position.x > 1);
 		Assert.True(trail.emission.enabled);
 		Do("wait 1");
