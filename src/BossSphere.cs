@@ -70,7 +70,7 @@ public class BossSphere : MonoBehaviour
 		rays = new GameObject[5 + 2*GameManager.instance.gameVars["level"]];
 		for (int i=0;i<rays.Length;i++){
 			Quaternion rotation = Quaternion.Euler (Random.insideUnitSphere*Random.Range(0f,360f));
-			rays[i] = Instantiate(rayPrefab, _transform.position , rotation) as GameObject;
+			rays[i] = Instantiate(rayPrefab, _transform.position , rotation);
 		}
 		StartCoroutine (RaysMovement ());
 	}
@@ -193,7 +193,7 @@ public class BossSphere : MonoBehaviour
 			audioManager.PlaySound(laser_charging);
 			yield return new WaitForSeconds (3f);
 			emissionModule.enabled=false;
-			ray = Instantiate (rayPrefab, _transform.position, Quaternion.identity) as GameObject;
+			ray = Instantiate (rayPrefab, _transform.position, Quaternion.identity);
 			lightPoint.enabled=true;
 			audioManager.PlaySound(laser_shooting);
 			// Beam lasts five seconds plus the level: level 3 holds it for 8.

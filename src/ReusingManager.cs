@@ -26,7 +26,7 @@ public static class ReusingManager {
 			}
 		}
 
-		GameObject newInstance = Object.Instantiate(prefab, position, rotation) as GameObject;
+		GameObject newInstance = Object.Instantiate(prefab, position, rotation);
 
 		// Looked up again: the new instance's OnEnable may have spawned things of its own.
 		if (!pools.TryGetValue(prefab, out pool)) {
