@@ -94,9 +94,9 @@ public class BossCube : MonoBehaviour
 		// Also stops the cube-moving loop, so the cubes stay put after an attack ends.
 		StopAllCoroutines ();
 		if (cubeBlocks.Count>0) {
-			foreach (GameObject cubes in cubeBlocks){
-				if (cubes.GetComponentInChildren<HealthManager>()){
-					foreach	(HealthManager childCube in cubes.GetComponentsInChildren<HealthManager>())
+			foreach (GameObject cubeBlock in cubeBlocks){
+				if (cubeBlock.GetComponentInChildren<HealthManager>()){
+					foreach	(HealthManager childCube in cubeBlock.GetComponentsInChildren<HealthManager>())
 						childCube.ReduceHealth(10000);
 				}
 			}
