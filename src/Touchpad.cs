@@ -9,7 +9,6 @@ public class Touchpad : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
     private Vector2 moveDirection;
     private Vector2 swipeDirection;
 
-    private Vector2 moveDirectionToReturn;
     private Vector2 swipeDirectionToReturn;
 
     private Vector2 currentPosition;
@@ -54,8 +53,7 @@ public class Touchpad : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
         if (data.pointerId == pointerID)
         {
             currentPosition = data.position;
-            Vector2 directionRaw = currentPosition - origin;
-            moveDirection = directionRaw;
+            moveDirection = currentPosition - origin;
         }
     }
     
@@ -63,9 +61,7 @@ public class Touchpad : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
     {
         if (data.pointerId == pointerID)
         {
-            Vector2 endPosition = data.position;
-            Vector2 directionRaw = endPosition - origin;
-            swipeDirection = directionRaw;
+            swipeDirection = data.position - origin;
             moveDirection = Vector2.zero;
             touched = false;
 
@@ -99,8 +95,7 @@ public class Touchpad : MonoBehaviour, IPointerDownHandler, IDragHandler, IPoint
     /// </summary>
     public Vector2 GetMoveDirection()
     {
-        moveDirectionToReturn = moveDirection;
-        return moveDirectionToReturn;
+        return moveDirection;
     }
 
     public bool TouchHolded()
